@@ -1,0 +1,12 @@
+namespace ApplicantApp.Constants
+{
+    /// <summary>
+    /// Declaration order differs from value order; sorting by value puts Alır first.
+    /// </summary>
+    public enum CompensationType
+    {
+        Alabilir = 3,
+        Alır = 1,
+        Almaz = 2
+    }
+}

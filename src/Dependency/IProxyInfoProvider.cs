@@ -1,0 +1,12 @@
+using System.Net;
+
+namespace ApplicantApp.Dependency
+{
+    /// <summary>
+    /// Platform contract returning the proxy as an IWebProxy.
+    /// </summary>
+    public interface IProxyInfoProvider
+    {
+        IWebProxy GetProxySettings();
+    }
+}

@@ -1,0 +1,9 @@
+namespace ApplicantApp.Services.ApiModels.Application
+{
+    public class WithdrawApplicationResponseModel : BaseResponseModel
+    {
+        public WithdrawApplicationResponseModel()
+        {
+        }
+    }
+}
