@@ -30,7 +30,7 @@ namespace ApplicantApp.Services
             // on the first GetApi call rather than in the constructor.
             createClient = (messageHandler) =>
             {
-                return RestService.For<T>(new HttpClient(messageHandler) { BaseAddress = new Uri(apiBaseAddress) });
+                return RestService.For<T>(new HttpClient(messageHandler) { BaseAddress = new Uri(apiBaseAddress) }, new RefitSettings(new NewtonsoftJsonContentSerializer()));
             };
 
         }

@@ -1,10 +1,8 @@
 using System;
 using Acr.UserDialogs;
-using ApplicantApp.Clients.Models.Responses;
 using ApplicantApp.Constants;
 using ApplicantApp.Dependency;
 using ApplicantApp.Resources;
-using ApplicantApp.ViewModels.Account;
 using ApplicantApp.ViewModels.LoginRegister;
 using Refit;
 using Xamarin.Forms;
@@ -92,7 +90,7 @@ namespace ApplicantApp.Pages.LoginRegister
                 // changed spelling on the server falls through to the final else.
                 var tokenResult = await _viewModel.Run(_viewModel.GetTokenWithAppleID(account.UserId, account.Email));
 
-                if (tokenResult.status)
+                if (tokenResult.isSuccess)
                 {
                     // Other pages are told about the navigation before MainPage is replaced, since
                     // this page leaves the visible tree afterwards.
@@ -121,7 +119,7 @@ namespace ApplicantApp.Pages.LoginRegister
                         // OnAction.
                         UserDialogs.Instance.Alert(new Acr.UserDialogs.AlertConfig
                         {
-                            Message = tokenResult.description,
+                            Message = tokenResult.errorDescription,
                             Title = AppResources.Warning,
                             OkText = AppResources.Ok,
                             OnAction = async () =>
@@ -145,7 +143,7 @@ namespace ApplicantApp.Pages.LoginRegister
                         // the merge page.
                         var confirmConfig = new Acr.UserDialogs.ConfirmConfig
                         {
-                            Message = tokenResult.description,
+                            Message = tokenResult.errorDescription,
                             Title = AppResources.Warning,
                             OkText = AppResources.Ok,
                             CancelText = AppResources.Cancel,
@@ -154,7 +152,7 @@ namespace ApplicantApp.Pages.LoginRegister
                                 if (obj)
                                 {
                                     await Navigation.PushModalAsync(new AccountMergeWithAppleID
-                                        (tokenResult.description, account.Name, account.SurName, account.Email, account.UserId), true);
+                                        (tokenResult.errorDescription, account.Name, account.SurName, account.Email, account.UserId), true);
                                 }
                             }
                         };
@@ -163,7 +161,7 @@ namespace ApplicantApp.Pages.LoginRegister
                     else if (tokenResult.error == "appleID_missmatch")
                     {
                         // A mismatch only shows the message and does not navigate.
-                        _viewModel.ShowAlertMessage(tokenResult.description);
+                        _viewModel.ShowAlertMessage(tokenResult.errorDescription);
                     }
                     else
                     {

@@ -116,7 +116,7 @@ namespace ApplicantApp.Pages.LoginRegister
                         var tokenResult = await loginPageViewmodel.Run(
                             loginPageViewmodel.GetTokenWithAppleID(AppleId, _viewModel.Email));
 
-                        if (tokenResult.isSucceded) // Apple ID ile login olma basarili
+                        if (tokenResult.isSuccess) // Apple ID ile login olma basarili
                         {
                             // Sent before MainPage is replaced so listeners can react while this
                             // modal is being dropped with the old page stack.
@@ -133,11 +133,11 @@ namespace ApplicantApp.Pages.LoginRegister
                             // The service returns "appleID_Empty" when it sends back an
                             // account-merge prompt; its body is both the confirm text and the
                             // value handed to AccountMergeWithAppleID.
-                            if (tokenResult.message == "appleID_Empty") //Apple id gönderilmemiş. Email ile kaydolmak istedi ->
+                            if (tokenResult.error == "appleID_Empty") //Apple id gönderilmemiş. Email ile kaydolmak istedi ->
                             {
                                 ConfirmConfig confirmConfig = new ConfirmConfig
                                 {
-                                    Message = tokenResult.body,
+                                    Message = tokenResult.errorDescription,
                                     Title = ApplicantApp.Resources.AppResources.Warning,
                                     OkText = ApplicantApp.Resources.AppResources.Ok,
                                     CancelText = ApplicantApp.Resources.AppResources.Cancel,
@@ -149,15 +149,15 @@ namespace ApplicantApp.Pages.LoginRegister
                                         {
                                             MessagingCenter.Send(this, "IsPagePopuped"); // ust uste modal accilmamasi icin
                                             await Navigation.PushModalAsync(
-                                                new AccountMergeWithAppleID(tokenResult.body, Name, Surname, _viewModel.Email, AppleId));
+                                                new AccountMergeWithAppleID(tokenResult.errorDescription, Name, Surname, _viewModel.Email, AppleId));
                                         }
                                     }
                                 };
                                 _viewModel.ShowConfirm(confirmConfig);
                             }
-                            else if (tokenResult.message == "appleID_missmatch") // girilen appleID ve email bir hesaba bağlı değil. hatalı giriş.
+                            else if (tokenResult.error == "appleID_missmatch") // girilen appleID ve email bir hesaba bağlı değil. hatalı giriş.
                             {
-                                _viewModel.ShowAlertMessage(tokenResult.body);
+                                _viewModel.ShowAlertMessage(tokenResult.errorDescription);
                             }
                             else // normal şifre ile login
                             {

@@ -140,8 +140,8 @@ namespace ApplicantApp.Pages.LoginRegister
                     fs.Spans.Add(new Span
                     {
                         Text = IsFromPasswordChange
-                            ? Resources.AppResources.EmailVerificationPageTextForPassword
-                            : Resources.AppResources.EmailVerificationPageText,
+                            ? ApplicantApp.Resources.AppResources.EmailVerificationPageTextForPassword
+                            : ApplicantApp.Resources.AppResources.EmailVerificationPageText,
                         TextColor = Constants.Statics.WelvetoFontGray
                     });
 

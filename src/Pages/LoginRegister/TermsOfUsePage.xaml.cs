@@ -25,7 +25,7 @@ namespace ApplicantApp.Pages.LoginRegister {
                 // Only these three types send a message; any other TermType value leaves the modal
                 // open and notifies nobody. Subscribers match on the literal message string and
                 // the sender type TermsOfUsePage, so renaming either silently breaks them.
-                if (TermType == TermTypes.KariyerTerms) {
+                if (TermType == TermTypes.TermsOfUse) {
                     MessagingCenter.Send(this, "ApproveTerms");
                     Navigation.PopModalAsync();
                 }
@@ -52,7 +52,7 @@ namespace ApplicantApp.Pages.LoginRegister {
         }
 
         void BuildUI() {
-            if (TermType == TermTypes.KariyerTerms) {
+            if (TermType == TermTypes.TermsOfUse) {
                 Header_Text.Text = "Welveto Kariyer Kullanım ve Gizlilik Koşulları";
                 wv_html.Source = Statics.WEBURL + "/landingpage/PrivacyPolicy";
             }

@@ -10,7 +10,6 @@ using ApplicantApp.Services;
 using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.LoginRegister;
 using ApplicantApp.Services.ApiModels.Profile;
-using ApplicantApp.Views.Profile;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ApplicantApp.Core.Helpers;
 
 namespace ApplicantApp.Services.ApiModels.Profile.Experience
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ApplicantApp.Core.Helpers;
 using ApplicantApp.Services.ApiModels.Profile.Competence;
 using ApplicantApp.Services.ApiModels.Profile.Education;
 using ApplicantApp.Services.ApiModels.Profile.Experience;
