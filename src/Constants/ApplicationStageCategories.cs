@@ -11,6 +11,11 @@ namespace ApplicantApp.Constants
         Interviews = 30,
         Offer = 40,
         Evaluation = 50,
-        PreBoarding = 60
+        PreBoarding = 60,
+
+        // Other names of the start stage (0) that callers use.
+        NA = Start,
+        Undefined = Start,
+        General = Start
     }
 }

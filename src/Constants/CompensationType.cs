@@ -7,6 +7,8 @@ namespace ApplicantApp.Constants
     {
         Alabilir = 3,
         Alır = 1,
-        Almaz = 2
+        Almaz = 2,
+        // The offer's name for Alabilir: no degree yet, one may follow an exam.
+        Almaz1 = Alabilir
     }
 }

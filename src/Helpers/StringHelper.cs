@@ -114,5 +114,13 @@ namespace ApplicantApp.Helpers
                 layout.TranslateTo(x, y, length, Easing.Linear);
             }
         }
+
+        /// <summary>
+        /// The key's Turkish text from the app resources, as {i18n:Translate Key} gives it in XAML.
+        /// </summary>
+        public static string Translate(this string key)
+        {
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
+        }
     }
 }

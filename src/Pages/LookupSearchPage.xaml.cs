@@ -135,7 +135,7 @@ namespace ApplicantApp.Pages
         /// </summary>
         private void GetLookupService()
         {
-            if (LookupServiceType == Constants.LookupServiceTypes.School_Education)
+            if (LookupServiceType == Constants.LookupServiceTypes.School)
             {
                 LookupService = new GetSchools();
             }

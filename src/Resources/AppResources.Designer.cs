@@ -50,6 +50,7 @@ namespace ApplicantApp.Resources
         public static string AgainDefinePassword => ResourceManager.GetString("AgainDefinePassword", Culture);
         public static string AllCity => ResourceManager.GetString("AllCity", Culture);
         public static string ApplicantNotFoud => ResourceManager.GetString("ApplicantNotFoud", Culture);
+        public static string Applications => ResourceManager.GetString("Applications", Culture);
         public static string Apply => ResourceManager.GetString("Apply", Culture);
         public static string Approve => ResourceManager.GetString("Approve", Culture);
         public static string April => ResourceManager.GetString("April", Culture);

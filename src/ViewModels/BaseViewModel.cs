@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
@@ -56,6 +57,18 @@ namespace ApplicantApp.ViewModels
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Stores the value and raises PropertyChanged for the property the expression names,
+        /// only when the value changes.
+        /// </summary>
+        protected void Set<T>(ref T field, T value, Expression<Func<T>> property)
+        {
+            if (Equals(field, value))
+                return;
+            field = value;
+            OnPropertyChanged(((MemberExpression)property.Body).Member.Name);
         }
 
         /// <summary>

@@ -248,10 +248,10 @@ namespace Host
                     break;
                 case "pick":
                     var picker = Find<Picker>(target);
+                    SetFocus(picker, true);
                     var index = picker.Items.IndexOf(argument);
                     if (index < 0)
                         throw new CommandError(target + " has no item " + Host.Screen.Quote(argument) + ": " + string.Join(" | ", picker.Items));
-                    SetFocus(picker, true);
                     picker.SelectedIndex = index;
                     SetFocus(picker, false);
                     break;
@@ -346,7 +346,8 @@ namespace Host
         /// </summary>
         static void Tap(Element element)
         {
-            element = Host.Screen.Visible(element).FirstOrDefault(Tappable) ?? element;
+            if (!(element is Page))
+                element = Host.Screen.Visible(element).FirstOrDefault(Tappable) ?? element;
             switch (element)
             {
                 case Button button:

@@ -38,11 +38,6 @@ namespace ApplicantApp.Pages.ApplicationProcess
         private StackLayout stack_Add;
         private StackLayout stack_Update;
 
-        public AddOrUpdateApplicantReferencePage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the whole view tree in code. Every control field is null until this has run from
         /// the constructor.

@@ -44,8 +44,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
                 MessagingCenter.Unsubscribe<StageMessagePartialView>(this, "TimelineToNextStepMessage");
             });
 
-            // Rebuilds after profile approval. Unlike the other handlers, JourneyType is not
-            // passed on, so the header sees its default value.
+            // Rebuilds after profile approval, keeping the journey type like the handler above.
             MessagingCenter.Subscribe<ProfileUpdatePage>(this, "TimelineFromApproveProfile", async (obj) =>
             {
                 stack_Container.Children.Clear();
@@ -54,6 +53,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
                 {
                     ApplicationId = this.ApplicationId,
                     ApplicationStageCategory = this.ApplicationStageCategory,
+                    JourneyType = this.JourneyType
                 };
                 stack_Container.Children.Add(continueToNextStage);
 

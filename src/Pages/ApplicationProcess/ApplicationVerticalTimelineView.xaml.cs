@@ -1,4 +1,5 @@
 using ApplicantApp.Constants;
+using ApplicantApp.Services.ApiModels.Timeline;
 using ApplicantApp.ViewModels.ApplicationProcess;
 using FFImageLoading.Svg.Forms;
 using Plugin.Connectivity;
@@ -7,6 +8,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using StageItemModel = ApplicantApp.Services.ApiModels.Timeline.ProcessItemModel;
 
 namespace ApplicantApp.Pages.ApplicationProcess
 {

@@ -5,6 +5,13 @@ namespace ApplicantApp.Pages.ApplicationProcess
 {
     public partial class HealthSystemDetailsPage : ContentPage
     {
+        private StackLayout stack_TopBack;
+        private StackLayout stack_ToolItems;
+        private ScrollView scroll_Container;
+        private StackLayout stack_PageContainer;
+        private Label lbl_OpenCorporationList;
+        private Label lbl_OpenAksandik;
+
         /// <summary>
         /// Builds the page in code; named fields are assigned before Content so handlers can reach
         /// them.
@@ -221,14 +228,14 @@ namespace ApplicantApp.Pages.ApplicationProcess
             containerScroll.StyleId = "scroll_Container";
             pageContainerStack.StyleId = "stack_PageContainer";
             corporationListLabel.StyleId = "lbl_OpenCorporationList";
-            moreInfoLabel.StyleId = "lbl_OpenRalnemex";
+            moreInfoLabel.StyleId = "lbl_OpenAksandik";
 
             stack_TopBack = topBackStack;
             stack_ToolItems = toolItemsStack;
             scroll_Container = containerScroll;
             stack_PageContainer = pageContainerStack;
             lbl_OpenCorporationList = corporationListLabel;
-            lbl_OpenRalnemex = moreInfoLabel;
+            lbl_OpenAksandik = moreInfoLabel;
 
             Content = rootStack;
         }

@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
-using ApplicantApp.Domain.Model.Requests.Applicant;
 using System.Linq;
 
 namespace ApplicantApp.Pages.ApplicationProcess
@@ -151,6 +150,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
                         if (!_viewModel.UsePhoneOnBusinessCard)
                         {
                             img_UsePhoneOnBoardingCard.Source = FFImageLoading.Svg.Forms.SvgImageSource.FromFile("ic_checkbox_red.svg");
+                            stack_CellPhoneOutter.IsVisible = false;
                         }
 
                         var selectedCountryCode = _viewModel.ApplicantBusinessCard.CountryId;

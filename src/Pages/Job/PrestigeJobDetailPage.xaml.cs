@@ -9,9 +9,7 @@ using ApplicantApp.Helpers;
 using ApplicantApp.Pages.Job.Templates;
 using ApplicantApp.Models;
 using ApplicantApp.Pages.Profile;
-using ApplicantApp.Pages.UserPermission;
 using ApplicantApp.Services.ApiModels.Profile;
-using ApplicantApp.Services.ApiServices;
 using ApplicantApp.ViewModels.Job;
 using Plugin.Permissions.Abstractions;
 using Plugin.Share;
@@ -21,8 +19,6 @@ using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Extensions;
 using System.ComponentModel;
 using Xamarin.Essentials;
-using ApplicantApp.Pages.Mail;
-using ApplicantApp.Dependency.Push;
 using ApplicantApp.Services.ApiModels.Job;
 
 namespace ApplicantApp.Pages.Job

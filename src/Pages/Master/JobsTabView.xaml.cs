@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using ApplicantApp.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ApplicantApp.Constants;
@@ -155,7 +154,7 @@ namespace ApplicantApp.Pages.Master
         /// This handles both TextChanged and Unfocused, so leaving the entry repeats the search for
         /// the text already shown. The cast to Entry relies on the sender being entry_Search.
         /// </summary>
-        private async void SearchKey_TextChanged(object sender, TextChangedEventArgs e)
+        private async void SearchKey_TextChanged(object sender, EventArgs e)
         {
             var searchkey = ((Entry)sender).Text ?? string.Empty;
             if (searchkey.Length == 0 || searchkey.Length > 2)
@@ -190,6 +189,7 @@ namespace ApplicantApp.Pages.Master
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     PrepareHeader();
+                    _viewModel.PageNumber = 0;
                     stack_Jobs.Children.Clear();
                     // The job list loads before the prestige list, so the plain results fill in
                     // first. The prestige call hides the loader.
@@ -213,6 +213,10 @@ namespace ApplicantApp.Pages.Master
             // With showMore true the view model continues from its own page state. Items are
             // appended to stack_Jobs, which callers clear first for a new search.
             var listJobs = await _viewModel.Run(_viewModel.GetJobsBySearch(showMore));
+            // A new search clears again once its page arrives, so overlapping searches (typing,
+            // then unfocusing) cannot append to one another.
+            if (!showMore)
+                stack_Jobs.Children.Clear();
             if (listJobs != null && listJobs.Any())
             {
                 // The Show More bar is shown only when a page holds 5 or more items, so a short

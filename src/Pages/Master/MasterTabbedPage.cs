@@ -31,6 +31,16 @@ namespace ApplicantApp.Pages.Master
             SelectedTabColor = Statics.WelvetoRed;
             UnselectedTabColor = Statics.WelvetoFontGray;
 
+            var jobsTabView = new JobsTabView();
+            AddTab(MasterTabOptions.Jobs, AppResources.Jobs, jobsTabView, jobsTabView.OnAppearingView);
+            var applicationsTabView = new ApplicationsTabView();
+            AddTab(MasterTabOptions.Applications, AppResources.Applications, applicationsTabView, applicationsTabView.OnAppearingView);
+            var messagesTabView = new MessagesTabView();
+            AddTab(MasterTabOptions.Messages, AppResources.Messages, messagesTabView, messagesTabView.OnAppearingView);
+            var profileTabView = new ProfileTabView();
+            AddTab(MasterTabOptions.Profile, AppResources.Profile, profileTabView, profileTabView.OnAppearingView);
+
+            // The tab is picked once the tabs are added.
             if (tabs.TryGetValue(currentTab, out Page page))
                 CurrentPage = page;
 

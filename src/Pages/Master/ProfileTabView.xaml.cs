@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using ApplicantApp.Services;
 using ApplicantApp.ViewModels.Master;
 using ApplicantApp.Services.ApiModels.Profile;
-using ApplicantApp.Services.ApiModels.Applicant;
 using ApplicantApp.Constants;
 using ApplicantApp.Helpers;
 using Acr.UserDialogs;

@@ -39,7 +39,7 @@ namespace ApplicantApp.Pages.Profile
                 if (!_viewModel.IsBusy)
                 {
                     var result = await _viewModel.Run(_viewModel.CloseApplicantAccount());
-                    Acr.UserDialogs.UserDialogs.Instance.Alert(new Acr.UserDialogs.AlertConfig { Title = Resources.AppResources.Warning, Message = result.Item2, OnAction = async () =>
+                    Acr.UserDialogs.UserDialogs.Instance.Alert(new Acr.UserDialogs.AlertConfig { Title = ApplicantApp.Resources.AppResources.Warning, Message = result.Item2, OnAction = async () =>
                     {
                         // The alert shows on failure too, but session teardown runs only after a
                         // successful close, once the user dismisses it.

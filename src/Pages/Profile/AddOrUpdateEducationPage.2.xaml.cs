@@ -4,15 +4,10 @@ using Xamarin.Forms.Xaml;
 using ApplicantApp.ViewModels.Profile;
 using ApplicantApp.Constants;
 using ApplicantApp.Models;
-using ApplicantApp.Services.Profile;
-using ApplicantApp.Models.Profile;
 using ApplicantApp.Resources;
-using ApplicantApp.MessageBoxes;
 using ApplicantApp.Services;
 using FFImageLoading.Svg.Forms;
-using ApplicantApp.ApplicationLayer.Services.Profile;
 using System.Threading.Tasks;
-using ApplicantApp.Pages.Home;
 
 namespace ApplicantApp.Pages.Profile
 {
@@ -124,7 +119,7 @@ namespace ApplicantApp.Pages.Profile
                         picker_EndYear.PickerSource = null;
                         picker_EndYear.PickerSource = _viewModel.GraduatedEndDateYears;
 
-                        lbl_EducationTypeError.IsVisible = false;
+                        lbl_EducationStatusError.IsVisible = false;
                     };
                     stack_ToGraduate.GestureRecognizers.Add(gestureRec_ToGraduate);
 
@@ -146,7 +141,7 @@ namespace ApplicantApp.Pages.Profile
                         stack_HaveEducationChangeProgram.IsVisible = true;
                         picker_EndYear.PickerSource = _viewModel.EstimatedEndDateYears;
 
-                        lbl_EducationTypeError.IsVisible = false;
+                        lbl_EducationStatusError.IsVisible = false;
                     };
                     stack_KeepGoing.GestureRecognizers.Add(gestureRec_KeepCoing);
 
@@ -171,7 +166,7 @@ namespace ApplicantApp.Pages.Profile
                             stack_HaveEducationChangeProgram.IsVisible = false;
                         }
 
-                        lbl_EducationTypeError.IsVisible = false;
+                        lbl_EducationStatusError.IsVisible = false;
                     };
                     stack_Abandonment.GestureRecognizers.Add(gestureRec_Abadonmant);
 

@@ -1,18 +1,15 @@
 using ApplicantApp.Constants;
 using ApplicantApp.FormControls;
-using ApplicantApp.GlobalConstants;
 using ApplicantApp.Models;
 using ApplicantApp.Resources;
-using ApplicantApp.Services.UserDataServices;
 using ApplicantApp.ViewModels.Profile;
+using FFImageLoading.Svg.Forms;
 using Plugin.Connectivity;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static ApplicantApp.Models.MasterModels;
-using static ApplicantApp.Services.ApiServices.AdditionalServiceApiService;
 
 namespace ApplicantApp.Pages.Profile
 {

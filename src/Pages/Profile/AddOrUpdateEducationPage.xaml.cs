@@ -11,10 +11,10 @@ namespace ApplicantApp.Pages.Profile
 {
     public partial class AddOrUpdateEducationPage : ContentPage
     {
-        bool ETM;
-        Guid EtId;
+        bool etm;
+        Guid etn;
 
-        bool ETA;
+        bool eto;
 
         AddOrUpdateEducationPageViewModel _viewModel = new AddOrUpdateEducationPageViewModel();
 

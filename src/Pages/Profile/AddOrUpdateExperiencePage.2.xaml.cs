@@ -393,7 +393,7 @@ namespace ApplicantApp.Pages.Profile {
                 await _viewModel.RunSafe(_viewModel.GetExperience(ExperienceId), true);
                 _viewModel.ExperienceId = _viewModel.WorkExperienceDetail.ApplicantWorkExperience.Id;
 
-                _viewModel.SelectedWorkType = _viewModel.WorkExperienceDetail.ApplicantWorkExperience.WorkType == null ? null : (int?)_viewModel.WorkExperienceDetail.ApplicantWorkExperience.WorkType;
+                _viewModel.SelectedWorkType = _viewModel.WorkExperienceDetail.ApplicantWorkExperience.WorkType == null ? null : (int?)_viewModel.WorkExperienceDetail.ApplicantWorkExperience.WorkType.Value;
                 picker_WorkType.SetSelectedItem = _viewModel.WorkTypes.Where(z => (z as PickerItemModel<int>).Value == _viewModel.SelectedWorkType).FirstOrDefault();
 
                 _viewModel.SelectedSector = _viewModel.WorkExperienceDetail.ApplicantWorkExperience.Sector.Id;

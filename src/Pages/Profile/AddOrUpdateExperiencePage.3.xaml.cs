@@ -155,7 +155,7 @@ namespace ApplicantApp.Pages.Profile
 
             // City is required only when the selected country's Code is "90". For every other
             // country, any city error is cleared.
-            if (_viewModel.SelectedCountry != null && _viewModel.OriginalCountries.Any(z => z.Id.Equals(_viewModel.SelectedCountry.Value) && z.Code == "90"))
+            if (_viewModel.SelectedCountry != null && _viewModel.OriginalCountries.Any(z => z.Id.Equals(_viewModel.SelectedCountry.Value) && z.Code == "TR"))
             {
                 if (_viewModel.SelectedCity == null)
                 {

@@ -11,8 +11,8 @@ namespace ApplicantApp.Pages.Profile
     public partial class AddOrUpdateExperiencePage : ContentPage
     {
         AddOrUpdateExperiencePageViewModel _viewModel = new AddOrUpdateExperiencePageViewModel();
-        bool isBackPressedNotAllowed = false;
-        Guid experienceId = Guid.Empty;
+        bool evz = false;
+        Guid ewa = Guid.Empty;
 
         public AddOrUpdateExperiencePage()
         {
@@ -123,8 +123,8 @@ namespace ApplicantApp.Pages.Profile
                 // selected. With no company yet, an empty list is passed.
                 Navigation.PushModalAsync(new LookupSearchPage()
                 {
-                    AvailableLookupItems = _viewModel.SelectedCompany == null ? new List<Models.Lookup.LookupItemModel>() { } : new List<Models.Lookup.LookupItemModel>() {
-                        new Models.Lookup.LookupItemModel() {
+                    AvailableLookupItems = _viewModel.SelectedCompany == null ? new List<LookupItemModel>() { } : new List<LookupItemModel>() {
+                        new LookupItemModel() {
                             DisplayText = _viewModel.SelectedCompany.DisplayText,
                             IconType = _viewModel.SelectedCompany.IconType,
                             Text = _viewModel.SelectedCompany.Text,
@@ -145,7 +145,7 @@ namespace ApplicantApp.Pages.Profile
             // The lookup page reports its result under "CompanyMessageCenter". A null or empty
             // selection leaves the previous company in place and shows the required-field error.
             // Only the first item is taken, matching MultiSelectable = false.
-            MessagingCenter.Subscribe<LookupSearchPage, List<Models.Lookup.LookupItemModel>>(this, "CompanyMessageCenter", (page, selection) =>
+            MessagingCenter.Subscribe<LookupSearchPage, List<LookupItemModel>>(this, "CompanyMessageCenter", (page, selection) =>
             {
                 var lookupItem = selection;
                 if (lookupItem != null && lookupItem.Any())

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using ApplicantApp.ViewModels.ProfileViewModels;
 using Xamarin.Essentials;
 using ApplicantApp.Behaviors;
 using ApplicantApp.Constants;
@@ -14,6 +13,13 @@ namespace ApplicantApp.Pages.Profile
 {
     public partial class AddOrUpdateForeignLanguagePage : ContentPage
     {
+        private StackLayout stack_Close, stack_IWantForeignLangugeDocument, stack_Document, stack_Delete, stack_Cancel, stack_Add, stack_Update;
+        private Label lbl_pageTitle, lbl_ForeignLanguageError, lbl_LevelInfo, lbl_LanguageLevelError, lbl_DocumentError, lbl_ExpireYearError, lbl_ScoreError;
+        private CustomPicker picker_ForeignLanguage, picker_LanguageLevel, picker_LanguageCertification, picker_ExpireYear;
+        private SvgCachedImage img_IWantForeignLangugeDocument;
+        private Frame frame_Score;
+        private BorderlessEntry entry_ScoreText;
+
         /// <summary>
         /// Builds the page tree in code. Delete and Cancel share column 0 and Add and Update share
         /// column 1, and all four start hidden, so the page must show at most one of each pair.

@@ -1,11 +1,6 @@
 using ApplicantApp.Constants;
 using ApplicantApp.Helpers;
-using ApplicantApp.Lang;
-using ApplicantApp.Models.CrossPage;
-using ApplicantApp.Models.CrossPage.Profile.Competence;
 using ApplicantApp.Services.ApiModels.Profile.Competence;
-using ApplicantApp.Services.ApiServices.ConcreteClasses.Profile;
-using ApplicantApp.Utilitys;
 using System;
 using System.Linq;
 using System.Collections.Generic;

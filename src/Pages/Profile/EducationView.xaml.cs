@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using ApplicantApp.Constants;
 using ApplicantApp.Pages.Profile.Partials;
 using ApplicantApp.Services.ApiModels.Profile.Education;
-using ApplicantApp.Services.ApiServices;
 using ApplicantApp.ViewModels.Profile;
 
 namespace ApplicantApp.Pages.Profile

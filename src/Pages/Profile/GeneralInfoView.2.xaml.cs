@@ -11,10 +11,36 @@ namespace ApplicantApp.Pages.Profile
 {
     public partial class GeneralInfoView : ContentView
     {
-        public GeneralInfoView()
-        {
-            InitializeComponent();
-        }
+        private CustomPicker picker_CountryCode;
+        private CustomPicker picker_City;
+        private CustomPicker picker_District;
+        private BorderlessEntry entry_Email;
+        private BorderlessEntry entry_MobilePhone;
+        private BorderlessEntry control_HandicappedPercent;
+        private Frame frame_MobilePhone;
+        private Frame frame_UploadProfileImage;
+        private Frame frame_UploadCVDocument;
+        private Frame frame_UpdateMilitaryStatus;
+        private Frame frame_AddDisabled;
+        private Frame frame_AddHandicappedPercentage;
+        private Label lbl_EmailError;
+        private Label lbl_MobilePhoneError;
+        private Label lbl_CityError;
+        private Label lbl_DistrictError;
+        private Label Label_UploadedPicture;
+        private Label lbl_AddDisabledError;
+        private Label lbl_HandicappedPercentError;
+        private StackLayout stack_ProfilePhoto;
+        private StackLayout stack_UploadProfileImage;
+        private StackLayout stack_Document;
+        private StackLayout stack_UploadCVDocument;
+        private StackLayout stack_MilitaryStatusInner;
+        private StackLayout stack_MilitaryStatus;
+        private StackLayout stack_AddAddDisable;
+        private StackLayout stack_DisabledInformation;
+        private StackLayout stack_OtherInformation;
+        private StackLayout stack_Container;
+        private FlexLayout flex_SelectedDisabledItems;
 
         /// <summary>
         /// Runs the XAML TranslateExtension directly in code. ProvideValue gets a null service

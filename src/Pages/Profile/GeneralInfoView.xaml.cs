@@ -1,10 +1,8 @@
 using Acr.UserDialogs;
 using ApplicantApp.Constants;
-using ApplicantApp.Controls.FlexLayout;
 using ApplicantApp.Dependency.File;
 using ApplicantApp.Dependency.PicturePicker;
 using ApplicantApp.FormControls;
-using ApplicantApp.Interfaces;
 using ApplicantApp.Pages.Profile.Partials;
 using ApplicantApp.ViewModels.Profile;
 using FFImageLoading.Transformations;

@@ -1,6 +1,5 @@
 using System;
 using ApplicantApp.ViewModels.Profile;
-using ApplicantApp.Views;
 using FFImageLoading.Svg.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -45,6 +44,7 @@ namespace ApplicantApp.Pages.Profile
                         // Clear the token first, so the new root page starts with no session and
                         // the user has to sign in again with the new password.
                         App.AccessToken = null;
+                        await App.Database.ClearCache();
                         // Replacing MainPage drops the whole navigation stack, this modal
                         // included, so there is no back path into the profile.
                         Application.Current.MainPage = new NavigationPage(new MainPage())

@@ -14,6 +14,9 @@ namespace ApplicantApp.Pages.Profile
 {
     public partial class PreviewProfileView : ContentView
     {
+        private bool fqh;
+        private Guid fqi;
+
         /// <summary>
         /// Raises a change notification only when the value really changes, so bindings do not
         /// refresh on repeated assignments of the same value.

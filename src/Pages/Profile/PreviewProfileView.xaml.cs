@@ -1,9 +1,6 @@
 using ApplicantApp.Constants;
 using ApplicantApp.Helpers;
-using ApplicantApp.Pages.ApplicationProcess.PopUps;
-using ApplicantApp.Pages.ApplicationProcess.PopUps.Loading;
 using ApplicantApp.Pages.Profile.Partials;
-using ApplicantApp.Pages.Shared.Login;
 using ApplicantApp.Resources;
 using ApplicantApp.Services.ApiModels.Profile.Competence;
 using ApplicantApp.Services.ApiModels.Profile.Education;
@@ -13,7 +10,6 @@ using ApplicantApp.Services.ApiModels.Timeline.Evaluation;
 using ApplicantApp.ViewModels.ApplicationProcess;
 using ApplicantApp.ViewModels.LoginRegister;
 using ApplicantApp.ViewModels.Profile;
-using ApplicantApp.ViewModels.Profile.Competence;
 using FFImageLoading.Svg.Forms;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;

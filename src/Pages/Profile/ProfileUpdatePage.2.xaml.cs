@@ -4,7 +4,6 @@ using ApplicantApp.Resources;
 using ApplicantApp.Services.ApiModels.Application;
 using ApplicantApp.Services.ApiModels.Profile;
 using ApplicantApp.ViewModels.Profile;
-using ApplicantApp.Views.Profile;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using System;
@@ -19,6 +18,15 @@ namespace ApplicantApp.Pages.Profile
 {
     public partial class ProfileUpdatePage : ContentPage
     {
+        private CurrentProfileTabs frg;
+        private Frame frh;
+        private bool fri;
+        private bool frj;
+        private bool frk;
+        private Guid frl;
+        private Guid frm;
+        private bool frn;
+
         public CurrentProfileTabs CurrentProfileTab {
             get
             {

@@ -1,7 +1,5 @@
 using ApplicantApp.Constants;
 using ApplicantApp.Helpers;
-using ApplicantApp.Pages.Profile.NewProfile.PageModel;
-using ApplicantApp.Pages.Profile.NewProfile.ViewModel;
 using FFImageLoading.Svg.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

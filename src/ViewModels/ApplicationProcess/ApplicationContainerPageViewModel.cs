@@ -8,7 +8,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
     /// </summary>
     public class ApplicationContainerPageViewModel : BaseViewModel
     {
-        TimelineTypes timelineType;
+        TimelineTypes timelineType = TimelineTypes.Horizontal;
         public TimelineTypes TimelineType
         {
             get { return timelineType; }

@@ -10,7 +10,6 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using ApplicantApp.Views.Popups;
 
 namespace ApplicantApp.ViewModels.ApplicationProcess
 {

@@ -13,7 +13,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
     /// and required documents. Each fetch method stores its result only when the server reports
     /// Success, and setting a property raises its update only when the value differs.
     /// </summary>
-    public class PreboardingPartialViewViewModel : BaseViewModel
+    public class PreboardingPartialViewViewModel : ApplicationProcessPartialViewViewModel
     {
         private bool _UsePhoneOnBusinessCard;
         public bool UsePhoneOnBusinessCard

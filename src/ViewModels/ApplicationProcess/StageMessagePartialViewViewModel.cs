@@ -15,7 +15,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
     /// Drives the coloured stage message box. Every display property reads from TimelineDefinition,
     /// so they throw until it has been set.
     /// </summary>
-    public class StageMessagePartialViewViewModel : BaseViewModel
+    public class StageMessagePartialViewViewModel : ApplicationProcessPartialViewViewModel
     {
         private TimelineDefinitionItemModel _TimelineDefinition;
 

@@ -7,7 +7,6 @@ using ApplicantApp.Services;
 using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.Job;
 using ApplicantApp.Services.ApiModels.Profile;
-using ApplicantApp.Views.Profile;
 using Newtonsoft.Json;
 
 namespace ApplicantApp.ViewModels.Job

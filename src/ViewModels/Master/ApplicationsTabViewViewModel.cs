@@ -1,6 +1,5 @@
 using ApplicantApp.Services.ApiModels.Application;
 using ApplicantApp.Services.ApiModels.Profile;
-using ApplicantApp.Services.Concrete;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 using System;

@@ -9,6 +9,15 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ApplicationStageHeaderPartialView : ContentView
     {
+        private Guid htu;
+        private ApplicationStageCategories htv;
+        private bool htw;
+        private ApplicationStageCategories htx;
+        private int hty;
+        private bool htz;
+        private bool hua;
+        private int hub;
+
         public Guid ApplicationId
         {
             get

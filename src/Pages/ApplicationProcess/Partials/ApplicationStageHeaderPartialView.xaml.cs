@@ -1,12 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using ApplicantApp.Constants;
-using ApplicantApp.Pages.PopupPages;
 using ApplicantApp.Services;
 using ApplicantApp.Services.ApiModels;
-using ApplicantApp.Services.ApiModels.Account;
-using ApplicantApp.Services.ApiModels.ApplicationProcess;
-using ApplicantApp.Services.ApiModels.Offer;
 using ApplicantApp.Services.ApiModels.Timeline;
 using ApplicantApp.ViewModels.ApplicationProcess;
 using Rg.Plugins.Popup.Extensions;
@@ -384,6 +380,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
 
         private void LoadFooter()
         {
+            stack_Footer.IsVisible = CurrentStageCategory != ApplicationStageCategories.Offer;
             if (CurrentStageCategory == ApplicationStageCategories.General)
             {
                 _viewModel.FooterSubject = "Başvuru sürecini nasıl takip edebilirsin?";
@@ -406,8 +403,8 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
             }
             else if (CurrentStageCategory == ApplicationStageCategories.Offer)
             {
-                // The footer is hidden for the offer stage, but no other branch sets it visible
-                // again, so it stays hidden if this view is rebuilt for another stage.
+                // The footer is hidden for the offer stage only; LoadFooter shows it again for
+                // the others.
                 stack_Footer.IsVisible = false;
                 _viewModel.FooterSubject = "";
                 _viewModel.FooterDescription = "";

@@ -525,6 +525,10 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
             }
         }
 
+        private Guid ifa;
+        private bool ifb;
+        private int ifc;
+
         public Guid ApplicationId
         {
             get => ifa;

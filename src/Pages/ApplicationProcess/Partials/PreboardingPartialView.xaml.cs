@@ -233,8 +233,8 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
 
             lbl_BusinessCardInformation.IsVisible = true;
 
-            // This appends and never clears stack_BusinessCard, so every call adds one more card.
-            // That includes a call from the approval message after a read-only load.
+            // Cleared first, so the approval message after a read-only load replaces the card.
+            stack_BusinessCard.Children.Clear();
             stack_BusinessCard.Children.Add(GenerateBusinessCard(name, surname, cellPhoneText, usePhoneOnBusinessCardText, usePhoneOnBusinessCard));
 
         }

@@ -55,7 +55,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     // With no definition returned, the view keeps whatever it showed before.
-                    if (result.Definition != null)
+                    if (result?.Definition != null)
                     {
                         FillToolProcessDatas(result.Definition);
                     }

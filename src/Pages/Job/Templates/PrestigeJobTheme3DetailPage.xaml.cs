@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 namespace ApplicantApp.Pages.Job.Templates
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Pages/Job/Templates/PrestigeJobTheme3DetailPage.xaml")]
     public partial class PrestigeJobTheme3DetailPage : ContentPage
     {
         public PrestigeJobTheme3DetailPage(string title, string content)

@@ -88,7 +88,7 @@ namespace ApplicantApp.Pages.Profile.Partials
             });
             
             // A tab value not listed here leaves the labels unchanged.
-            if (CurrentProfileTab == CurrentProfileTabs.CurriculumVitae)
+            if (CurrentProfileTab == CurrentProfileTabs.Experience)
             {
                 lbl_Title.Text =
                     "İş deneyimlerinden söz eder misin?";
