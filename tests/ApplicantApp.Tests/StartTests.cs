@@ -25,7 +25,7 @@ namespace ApplicantApp.Tests
             SaveToken(TimeSpan.FromHours(7));
             Phone.Start();
 
-            Assert.StartsWith("MasterTabbedPage", Phone.Screen());
+            Assert.Contains("[tabs] İş İlanları | Başvurularım | Mesajlar | *Profil", Phone.Screen());
         }
 
         [Fact]
