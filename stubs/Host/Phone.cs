@@ -84,6 +84,14 @@ namespace Host
                     PopupNavigation.Instance.PopAsync(false);
                 shown = new List<Page>();
                 App = new ApplicantApp.App();
+                // A new main page takes the whole window, as the platform does: the modal pages go.
+                App.PropertyChanged += (s, e) =>
+                {
+                    var navigation = ((Application)s).NavigationProxy;
+                    if (e.PropertyName == nameof(Application.MainPage))
+                        while (navigation.ModalStack.Count > 0)
+                            navigation.PopModalAsync(false);
+                };
                 Refresh();
                 App.SendStart();
             });

@@ -35,9 +35,10 @@ namespace Rg.Plugins.Popup.Services
 
             public Task PushAsync(PopupPage page, bool animate = true)
             {
-                // Like the application's main page, the popup hangs under the application, so
-                // its resources are found.
-                page.Parent = Application.Current;
+                // The popup hangs under the main page, as the platform part hangs it: its
+                // resources are found and its Navigation is the main page's (modal pages it
+                // pushes show).
+                page.Parent = Application.Current.MainPage;
                 stack.Add(page);
                 page.SendAppearing();
                 return Task.CompletedTask;

@@ -50,6 +50,17 @@ namespace ApplicantApp.Tests
             }).Wait();
         }
 
+        /// <summary>
+        /// Runs the commands one after another; the screen after the last.
+        /// </summary>
+        protected static string Run(params string[] commands)
+        {
+            string screen = null;
+            foreach (var command in commands)
+                screen = Phone.Run(command);
+            return screen;
+        }
+
         protected string Cache(string key) => App.Database.GetCacheItemAsync(key).Result?.Value;
 
         protected string[] Printed()
