@@ -18,10 +18,10 @@ namespace ApplicantApp.Tests
             Phone.Start();
             Run("tap lbl_Login", "tap switch_RememberMe");
 
-            Assert.StartsWith("MasterTabbedPage", SignIn("aday@example.com", "Aday.1234"));
+            Assert.Contains("[tabs]", SignIn("aday@example.com", "Aday.1234"));
             App.accessToken = null; // a new start reads the token from the cache
             Phone.Start();
-            Assert.StartsWith("MasterTabbedPage", Phone.Screen());
+            Assert.Contains("[tabs]", Phone.Screen());
         }
 
         [Fact]
@@ -58,7 +58,7 @@ namespace ApplicantApp.Tests
             Run("ok", "tap lbl_Login");
             Assert.StartsWith("LoginPage", SignIn("eski@example.com", "Eski.1234"));
             Phone.Run("ok");
-            Assert.StartsWith("MasterTabbedPage", SignIn("eski@example.com", "Yeni.5678"));
+            Assert.Contains("[tabs]", SignIn("eski@example.com", "Yeni.5678"));
         }
 
         string LinkedinRedirect(string linkedinId)
@@ -82,11 +82,11 @@ namespace ApplicantApp.Tests
         [Fact]
         public void LinkedinKnownPersonOpensTheTabs()
         {
-            Assert.StartsWith("MasterTabbedPage", LinkedinRedirect("ayse-yilmaz"));
+            Assert.Contains("[tabs]", LinkedinRedirect("ayse-yilmaz"));
         }
 
         [Theory]
-        [InlineData("001234.elma elma@example.com Zeynep Kara", "MasterTabbedPage")]
+        [InlineData("001234.elma elma@example.com Zeynep Kara", "ContentPage \"Profil\"")]
         [InlineData("009999.can can@example.com Can Ak", "IdentityVerificationPage")]
         public void AppleKnownAccountOpensTheTabsAndUnknownOneTheIdentityPage(string account, string page)
         {
@@ -103,7 +103,7 @@ namespace ApplicantApp.Tests
             Assert.Contains("[dialog] Uyarı:", Run("tap lbl_Register", "apple 005555.ayse aday@example.com Ayşe Yılmaz", "tap stk_signinapple"));
             Assert.StartsWith("AccountMergeWithAppleID", Phone.Run("ok"));
 
-            Assert.StartsWith("MasterTabbedPage", Run("type entry_Password Aday.1234", "tap stack_Continue"));
+            Assert.Contains("[tabs]", Run("type entry_Password Aday.1234", "tap stack_Continue"));
             Assert.Equal("005555.ayse", Store.ApplicantByEmail("aday@example.com").AppleId);
         }
     }

@@ -29,10 +29,10 @@ namespace ApplicantApp.Tests
             var applicant = SignUpToTheVerificationPage();
             Assert.True(applicant.ECOCDF && applicant.ConsentDeclaration);
 
-            Assert.StartsWith("MasterTabbedPage", Run("type entry_VerificationCode " + applicant.EmailVerificationCode, "tap stack_Continue"));
+            Assert.Contains("[tabs]", Run("type entry_VerificationCode " + applicant.EmailVerificationCode, "tap stack_Continue"));
             App.accessToken = null;
             Phone.Start();
-            Assert.StartsWith("MasterTabbedPage", Run("tap lbl_Login", "type entry_Email yeni@example.com", "type entry_Password Yeni.1234", "tap stack_Login"));
+            Assert.Contains("[tabs]", Run("tap lbl_Login", "type entry_Email yeni@example.com", "type entry_Password Yeni.1234", "tap stack_Login"));
         }
 
         [Fact]
@@ -53,7 +53,7 @@ namespace ApplicantApp.Tests
             Run("tap lbl_GetNewVerificationCode", "ok");
 
             Assert.StartsWith("EmailVerificationPage", Run("type entry_VerificationCode " + oldCode, "tap stack_Continue", "ok"));
-            Assert.StartsWith("MasterTabbedPage", Run("type entry_VerificationCode " + applicant.EmailVerificationCode, "tap stack_Continue"));
+            Assert.Contains("[tabs]", Run("type entry_VerificationCode " + applicant.EmailVerificationCode, "tap stack_Continue"));
         }
     }
 }
