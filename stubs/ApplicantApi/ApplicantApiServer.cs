@@ -39,6 +39,13 @@ namespace ApplicantApi
             });
             General.Map(app, store);
             Account.Map(app, store);
+            Jobs.Map(app, store);
+            Profile.Map(app, store);
+            Competence.Map(app, store);
+            Settings.Map(app, store);
+            Messages.Map(app, store);
+            Applications.Map(app, store);
+            Evaluation.Map(app, store);
 
             await app.StartAsync();
             return app;

@@ -12,7 +12,7 @@ namespace ApplicantApi
     /// <summary>
     /// The server's state. The seed file has the same shape as this class.
     /// </summary>
-    public class Store
+    public partial class Store
     {
         #region Seeded data
 
@@ -133,7 +133,7 @@ namespace ApplicantApi
         public string Description { get; set; }
     }
 
-    public class Applicant
+    public partial class Applicant
     {
         public Guid Id { get; set; }
         public string Email { get; set; }
