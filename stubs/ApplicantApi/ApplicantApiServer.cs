@@ -46,6 +46,7 @@ namespace ApplicantApi
             Messages.Map(app, store);
             Applications.Map(app, store);
             Evaluation.Map(app, store);
+            Apply.Map(app, store);
 
             await app.StartAsync();
             return app;

@@ -33,6 +33,10 @@ namespace Host
         static long timerBaseline;
         static string file;
         static AppleAccount appleAccount;
+        /// <summary>
+        /// The element whose parts `show NAME` asked for, listed under the next screen.
+        /// </summary>
+        static string detail;
 
         public static bool IsIOS { get; private set; }
 
@@ -78,6 +82,8 @@ namespace Host
             file = null;
             appleAccount = null;
             Focused = null;
+            // A new app process: a push service without the handlers of the Apps started before.
+            CrossFirebasePushNotification.Current = new FirebasePushNotificationManager();
             OnMain(() =>
             {
                 while (PopupNavigation.Instance.PopupStack.Count > 0)
@@ -188,6 +194,9 @@ namespace Host
                     SetFocus(visual, e.Focus);
                     e.Result = true;
                 };
+            // A scroll request ends at once (the screen is text, nothing moves).
+            if (root is ScrollView scroll)
+                scroll.ScrollToRequested += (s, e) => ((IScrollViewController)scroll).SendScrollFinished();
             root.DescendantAdded += (s, e) => Hook(e.Element);
             foreach (var child in ((IElementController)root).LogicalChildren)
                 Hook(child);
@@ -233,7 +242,9 @@ namespace Host
                     Error(e);
             }
             WaitIdle();
-            return Screen();
+            var screen = Screen();
+            detail = null;
+            return screen;
         }
 
         static void Command(string command, string rest)
@@ -244,6 +255,9 @@ namespace Host
             switch (command)
             {
                 case "show":
+                    if (rest.Length > 0)
+                        Find(rest);
+                    detail = rest.Length > 0 ? rest : null;
                     break;
                 case "tap":
                     Tap(Find(rest));
@@ -325,11 +339,20 @@ namespace Host
         }
 
         /// <summary>
-        /// The visible element of that name on the top page (else the tab of that title); NAME#N is
-        /// the Nth of that name (from 1).
+        /// The visible element of that name on the top page (else the tab of that title, else the
+        /// page if NAME is its type); NAME#N is the Nth of that name (from 1), NAME/N the Nth of its
+        /// parts (Screen.Parts).
         /// </summary>
         public static Element Find(string name)
         {
+            var slash = name.LastIndexOf('/');
+            if (slash > 0 && int.TryParse(name.Substring(slash + 1), out var part))
+            {
+                var parts = Host.Screen.Parts(Find(name.Substring(0, slash)));
+                if (part < 1 || part > parts.Count)
+                    throw new CommandError("Only " + parts.Count + " parts in " + name.Substring(0, slash));
+                return parts[part - 1];
+            }
             var number = 1;
             var hash = name.LastIndexOf('#');
             if (hash > 0 && int.TryParse(name.Substring(hash + 1), out number))
@@ -337,6 +360,8 @@ namespace Host
             var found = Host.Screen.Named().Where(n => n.Name == name).Select(n => n.Element).ToList();
             if (found.Count == 0)
                 found.AddRange(Host.Screen.Tabs()?.Children.Where(tab => tab.Title == name) ?? new Page[0]);
+            if (found.Count == 0 && Host.Screen.TopPage()?.GetType().Name == name)
+                found.Add(Host.Screen.TopPage());
             if (number < 1 || number > found.Count)
                 throw new CommandError(found.Count == 0 ? "No " + name + " on the screen" : "Only " + found.Count + " of " + name + " on the screen");
             return found[number - 1];
@@ -505,7 +530,7 @@ namespace Host
         public static string Screen()
         {
             string text = null;
-            OnMain(() => text = Host.Screen.Text());
+            OnMain(() => text = Host.Screen.Text() + (detail == null ? "" : Host.Screen.PartsText(detail, Find(detail))));
             return text;
         }
 

@@ -67,7 +67,8 @@ namespace Host
 
         /// <summary>
         /// The visible named elements of the top page, in tree order, then the open picker (a
-        /// focused picker, shown even when the picker itself is hidden).
+        /// focused picker, shown even when the picker itself is hidden). A view built in C# that
+        /// no field holds is named by its AutomationId, if it has one.
         /// </summary>
         public static List<(string Name, Element Element)> Named()
         {
@@ -80,12 +81,32 @@ namespace Host
             foreach (var element in visible)
                 AddNames(element, names);
             foreach (var element in visible)
+                if (!names.ContainsKey(element) && !string.IsNullOrEmpty(element.AutomationId))
+                    names[element] = element.AutomationId;
+            foreach (var element in visible)
                 if (names.TryGetValue(element, out var name))
                     result.Add((name, element));
             var picker = OpenPicker();
             if (picker != null && !visible.Contains(picker) && names.TryGetValue(picker, out var pickerName))
                 result.Add((pickerName, picker));
             return result;
+        }
+
+        /// <summary>
+        /// The parts of an element that show something or react to a tap (labels, images, inputs,
+        /// tappable views), named or not, in tree order: NAME/N is the Nth part of NAME.
+        /// </summary>
+        public static List<Element> Parts(Element element)
+        {
+            return Visible(element).Skip(1).Where(e => Describe(e) != "" || (e as View)?.GestureRecognizers.Count > 0).ToList();
+        }
+
+        /// <summary>
+        /// The element's parts, a line each (after a line break): NAME/N, kind and text.
+        /// </summary>
+        public static string PartsText(string name, Element element)
+        {
+            return string.Concat(Parts(element).Select((e, i) => Environment.NewLine + (name + "/" + (i + 1) + " " + e.GetType().Name + " " + Describe(e)).TrimEnd()));
         }
 
         /// <summary>
@@ -113,6 +134,8 @@ namespace Host
             var picker = OpenPicker();
             foreach (var (name, element) in Named())
                 lines.Add(((element == picker ? "[picker] " : "") + name + " " + element.GetType().Name + " " + Describe(element)).TrimEnd());
+            foreach (var map in Visible(page).OfType<Xamarin.Forms.Maps.Map>())
+                lines.Add("[map] " + string.Join(" | ", map.Pins.Select(pin => pin.Label)));
             foreach (var dialog in Phone.Dialogs)
                 lines.Add(dialog.ToString());
             return string.Join(Environment.NewLine, lines);
@@ -153,7 +176,10 @@ namespace Host
         {
             for (var type = owner.GetType(); type != null && type.Assembly != forms; type = type.BaseType)
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (typeof(Element).IsAssignableFrom(field.FieldType) && field.GetValue(owner) is Element e && !names.ContainsKey(e))
+                    // An element's own name (x:Name style, with an underscore) wins over a plain
+                    // field that also holds it, such as a property's backing field.
+                    if (typeof(Element).IsAssignableFrom(field.FieldType) && field.GetValue(owner) is Element e
+                        && (!names.TryGetValue(e, out var held) || !held.Contains('_') && field.Name.Contains('_') && !field.Name.StartsWith("<")))
                         names[e] = field.Name.StartsWith("<") ? field.Name.Substring(1, field.Name.IndexOf('>') - 1) : field.Name;
             if (NameScope.GetNameScope(owner) is NameScope scope && nameScopeValues?.GetValue(scope) is Dictionary<object, string> values)
                 foreach (var pair in values)
@@ -185,6 +211,11 @@ namespace Host
                     return toggle.IsToggled ? "on" : "off";
                 case CheckBox check:
                     return check.IsChecked ? "checked" : "unchecked";
+                case Frame knob when knob.Parent is Layout<View> track && track.Children.Count == 1 && track.GestureRecognizers.Count > 0
+                                     && (knob.HorizontalOptions.Alignment == LayoutAlignment.Start || knob.HorizontalOptions.Alignment == LayoutAlignment.End):
+                    // The knob of a switch drawn from layouts (the only child of a tappable track):
+                    // the side it sits on.
+                    return knob.HorizontalOptions.Alignment == LayoutAlignment.End ? "at end" : "at start";
                 case Button button:
                     return Quote(button.Text);
                 case Image image:

@@ -1,5 +1,6 @@
 // Stand-in for Plugin.FirebasePushNotification: the push events the app listens to. The host
-// program (the device) raises them through RefreshToken and OpenNotification.
+// program (the device) raises them through RefreshToken and OpenNotification, and gives each app
+// it starts a new Current, as a new app process has.
 using System;
 using System.Collections.Generic;
 
@@ -7,7 +8,7 @@ namespace Plugin.FirebasePushNotification
 {
     public static class CrossFirebasePushNotification
     {
-        public static IFirebasePushNotification Current { get; } = new FirebasePushNotificationManager();
+        public static IFirebasePushNotification Current { get; set; } = new FirebasePushNotificationManager();
     }
 
     public interface IFirebasePushNotification

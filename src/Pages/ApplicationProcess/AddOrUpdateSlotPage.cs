@@ -205,6 +205,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
                 var stackInfos = new StackLayout();
                 var lbl_date = new Label
                 {
+                    AutomationId = "lbl_SlotDate",
                     TextColor = Statics.WelvetoFontGray,
                     Margin = new Thickness(20, 0, 0, 10)
                 };
@@ -217,6 +218,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
 
                 var lbl_location = new Label
                 {
+                    AutomationId = "lbl_SlotAddress",
                     TextColor = Statics.WelvetoFontGray,
                     Margin = new Thickness(20, 0, 0, 0)
                 };

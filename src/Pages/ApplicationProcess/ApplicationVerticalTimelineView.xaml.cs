@@ -232,6 +232,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
 
             var headerText_Label = new Label
             {
+                AutomationId = "lbl_StageName",
                 Text = stageItem.Name,
                 FontSize = 14,
                 TextColor = headerText
@@ -728,6 +729,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
 
             var lblDescription = new Label
             {
+                AutomationId = "lbl_ProcessDescription",
                 Text = processItem.Description,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 VerticalTextAlignment = TextAlignment.Start,
@@ -737,6 +739,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
 
             var lblDate = new Label
             {
+                AutomationId = "lbl_ProcessDate",
                 Text = processItem.DateText,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 VerticalTextAlignment = TextAlignment.End,
@@ -874,6 +877,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
 
             var lblDescription = new Label
             {
+                AutomationId = "lbl_ProcessDescription",
                 Text = processItem.Description,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 VerticalTextAlignment = TextAlignment.Start,
@@ -888,6 +892,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
 
             var lblDate = new Label
             {
+                AutomationId = "lbl_ProcessDate",
                 Text = processItem.DateText,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 VerticalTextAlignment = TextAlignment.End,

@@ -509,7 +509,7 @@ namespace ApplicantApp.Pages.Job
             var frame = new Frame { Padding = 0, Margin = new Thickness(0, 0, 15, 10), HasShadow = false, CornerRadius = 5, IsClippedToBounds = true, };
             var stackFrame = new StackLayout { BackgroundColor = Statics.WelvetoWrapItemBackgroundGray, Spacing = 0, Margin = 0, Padding = new Thickness(20, 10, 20, 10), Orientation = StackOrientation.Horizontal, };
             frame.Content = stackFrame;
-            var label = new Label { LineBreakMode = LineBreakMode.TailTruncation, VerticalOptions = LayoutOptions.Center, FontSize = 14, TextColor = Statics.WelvetoFontDarkGray, Text = text, };
+            var label = new Label { AutomationId = "lbl_Qualification", LineBreakMode = LineBreakMode.TailTruncation, VerticalOptions = LayoutOptions.Center, FontSize = 14, TextColor = Statics.WelvetoFontDarkGray, Text = text, };
             stackFrame.Children.Add(label);
             stack.Children.Add(frame);
             return stack;

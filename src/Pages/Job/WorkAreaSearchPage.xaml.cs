@@ -277,6 +277,7 @@ namespace ApplicantApp.Pages.Job
                         stackBoxView.Children.Add(stackHeaderRowBoxView);
                         var stackHeaderSelectItem = new SvgCachedImage
                         {
+                            AutomationId = "img_WorkAreaGroup",
                             Source = _viewModel.WorkAreas.Any(z => !z.IsParent && !z.IsSelected && z.Parent != null && z.Parent == item.Id) ? SvgImageSource.FromFile("ic_checkbox_gray.svg") :
                                         _viewModel.WorkAreas.Any(z => !z.IsParent && z.Parent != null && z.Parent == item.Id) ||
                                         _viewModel.AvailableelectedWorkAreas.Any(x => x.Value == item.Id) ?
@@ -288,7 +289,7 @@ namespace ApplicantApp.Pages.Job
                         };
                         stackHeaderRowBoxView.Children.Add(stackHeaderSelectItem);
 
-                        var stackHeaderLabelItem = new Label { Text = item.Name, Margin = new Thickness(10, 0, 0, 0) };
+                        var stackHeaderLabelItem = new Label { AutomationId = "lbl_WorkAreaGroup", Text = item.Name, Margin = new Thickness(10, 0, 0, 0) };
                         stackHeaderRowBoxView.Children.Add(stackHeaderLabelItem);
 
                         foreach (var childItem in _viewModel.WorkAreas.Where(z => !z.IsParent && z.Parent.HasValue && z.Parent == item.Id))
@@ -305,6 +306,7 @@ namespace ApplicantApp.Pages.Job
 
                             var stackItemSelectItem = new SvgCachedImage
                             {
+                                AutomationId = "img_WorkArea",
                                 Source = childItem.IsSelected ? SvgImageSource.FromFile("ic_checkbox_red.svg") : SvgImageSource.FromFile("ic_checkbox_gray.svg"),
                                 VerticalOptions = LayoutOptions.Start,
                                 HorizontalOptions = LayoutOptions.Start,
@@ -313,7 +315,7 @@ namespace ApplicantApp.Pages.Job
                             };
                             stackItemRowBoxView.Children.Add(stackItemSelectItem);
 
-                            var stackItemLabel = new Label { Text = childItem.Name, Margin = new Thickness(10, 0, 0, 0) };
+                            var stackItemLabel = new Label { AutomationId = "lbl_WorkArea", Text = childItem.Name, Margin = new Thickness(10, 0, 0, 0) };
                             stackItemRowBoxView.Children.Add(stackItemLabel);
 
                             // Child Item element add click listener

@@ -425,6 +425,7 @@ namespace ApplicantApp.Pages.Master
 
             var lblJobTitle = new Label
             {
+                AutomationId = "lbl_PrestigeJobTitle",
                 Text = job.Title,
                 FontAttributes = FontAttributes.Bold,
                 Margin = new Thickness(0, 0, 0, 10),

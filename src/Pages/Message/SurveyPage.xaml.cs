@@ -102,6 +102,7 @@ namespace ApplicantApp.Pages.Message
 
             stackQuestion.Children.Add(new Label()
             {
+                AutomationId = "lbl_Question",
                 Text = question.Text,
                 TextColor = Color.FromHex("#99000000"),
                 FontSize = 14
@@ -183,6 +184,7 @@ namespace ApplicantApp.Pages.Message
             // Every star starts gray, whatever answer the question already holds.
             return new SvgCachedImage()
             {
+                AutomationId = "img_Star",
                 BindingContext = option,
                 HeightRequest = 40,
                 WidthRequest = 40,
@@ -224,6 +226,7 @@ namespace ApplicantApp.Pages.Message
             
             var border = new BorderlessEditor()
             {
+                AutomationId = "editor_Comment",
                 Placeholder = "Buraya yazabilirsin.",
                 PlaceholderColor = Color.FromHex("#66000000"),
                 BackgroundColor = Color.FromHex("#0f000000"),

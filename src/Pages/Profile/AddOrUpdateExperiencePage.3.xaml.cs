@@ -153,7 +153,7 @@ namespace ApplicantApp.Pages.Profile
                 lbl_CountryError.IsVisible = false;
             }
 
-            // City is required only when the selected country's Code is "90". For every other
+            // City is required only when the selected country's Code is "TR". For every other
             // country, any city error is cleared.
             if (_viewModel.SelectedCountry != null && _viewModel.OriginalCountries.Any(z => z.Id.Equals(_viewModel.SelectedCountry.Value) && z.Code == "TR"))
             {

@@ -298,6 +298,7 @@ namespace ApplicantApp.Pages.Profile
                                 await _viewModel.Run<bool>(_viewModel.GetMilitaryStatus(), false);
                             }
 
+                            await _viewModel.ListsLoaded;
                             FillApplicantGeneralInfo();
 
                             if (_viewModel.ApplicantBasicProfileInfos.HasProfilePhoto)

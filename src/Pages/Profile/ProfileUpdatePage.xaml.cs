@@ -9,6 +9,7 @@ using ApplicantApp.ViewModels.Profile;
 using FFImageLoading.Svg.Forms;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -102,10 +103,11 @@ namespace ApplicantApp.Pages.Profile
 
             // The lookup page returns the full selection each time, so both qualification lists
             // are cleared and rebuilt from it rather than merged. A null selection leaves
-            // everything unchanged.
+            // everything unchanged, and so does a page no longer on the modal stack (closed or
+            // replaced): the subscription outlives the page.
             MessagingCenter.Subscribe<LookupSearchPage, List<LookupItemModel>>(this, "ApplicationJobQualificationsMessageCenter", async (page, selection) =>
             {
-                if (selection != null)
+                if (selection != null && Navigation.ModalStack.Contains(this))
                 {
                     //LOUKUP ITEM SELECTION -->
                     _viewModelCompetence.AvailableQualificationLookupItems = selection;

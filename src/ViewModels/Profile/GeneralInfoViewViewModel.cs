@@ -308,6 +308,11 @@ namespace ApplicantApp.ViewModels.Profile
             }
         }
 
+        /// <summary>
+        /// The country code and city lists the constructor loads.
+        /// </summary>
+        public Task ListsLoaded { get; }
+
         public GeneralInfoViewViewModel()
         {
             HandicappedReasonList = new List<LookupItemModel>();
@@ -316,10 +321,9 @@ namespace ApplicantApp.ViewModels.Profile
 
             // Runs off the calling thread and is not awaited, so the constructor returns before
             // the lookup lists exist. Countries, CountryCodes and Cities stay null until these
-            // calls finish, and anything thrown inside goes to the discarded task instead of the
-            // caller. Country codes load before cities because the second call starts only after
-            // the first completes.
-            Task.Run(async () =>
+            // calls finish (ListsLoaded). Country codes load before cities because the second call
+            // starts only after the first completes.
+            ListsLoaded = Task.Run(async () =>
             {
                 await GetCountryCodes();
                 await GetCities();

@@ -224,8 +224,11 @@ namespace ApplicantApi.Routes
                     return Results.Unauthorized();
                 var model = await Api.ReadJson<ModifyApplicantPushTokenRequestModel>(request);
                 applicant.PushTokens.Remove(model.OldPushToken);
+                applicant.PushTokenSystems.Remove(model.OldPushToken ?? "");
                 if (!string.IsNullOrEmpty(model.NewPushToken) && !applicant.PushTokens.Contains(model.NewPushToken))
                     applicant.PushTokens.Add(model.NewPushToken);
+                if (!string.IsNullOrEmpty(model.NewPushToken))
+                    applicant.PushTokenSystems[model.NewPushToken] = model.OperationSystem;
                 return Api.Ok(new ModifyApplicantPushTokenResponseModel());
             });
         }

@@ -235,6 +235,8 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
             }
             else
             {
+                // A removed one leaves no card.
+                stack_EmergencyContact.Children.Clear();
                 frame_AddNewEmergencyContact.IsVisible = !IsReadOnly;
             }
         }
@@ -259,6 +261,8 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
             }
             else
             {
+                // A removed one leaves no card.
+                stack_Spouse.Children.Clear();
                 frame_AddNewSpouse.IsVisible = !IsReadOnly;
             }
         }
@@ -274,6 +278,8 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
             }
             else
             {
+                // A removed one leaves no card.
+                stack_OtherPersonal.Children.Clear();
                 frame_AddNewOtherPersonal.IsVisible = !IsReadOnly;
             }
         }

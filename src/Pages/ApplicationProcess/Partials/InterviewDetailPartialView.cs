@@ -22,7 +22,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
         public InterviewDetailPartialView(Guid applicationId, string title, string interviewDateText, string address, string longitude, string latitude, List<Interviewers> interviewers, List<CollectiveInterview> collectiveInterviews)
         {
             var stack = new StackLayout { Spacing = 10, Margin = new Thickness(0, 0, 0, 30) };
-            stack.Children.Add(new Label { Text = title, FontSize = 16, FontAttributes = FontAttributes.Bold, TextColor = Statics.WelvetoFontGray });
+            stack.Children.Add(new Label { AutomationId = "lbl_InterviewTitle", Text = title, FontSize = 16, FontAttributes = FontAttributes.Bold, TextColor = Statics.WelvetoFontGray });
 
             lbl_InterviewDate = new Label { Text = interviewDateText };
             stack.Children.Add(Row("ic_date_time.svg", lbl_InterviewDate));
@@ -33,7 +33,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
 
             foreach (var interviewer in interviewers ?? new List<Interviewers>())
             {
-                var lbl_Interviewer = new Label { Text = interviewer.FullName };
+                var lbl_Interviewer = new Label { AutomationId = "lbl_Interviewer", Text = interviewer.FullName };
                 if (!string.IsNullOrEmpty(interviewer.Link))
                 {
                     lbl_Interviewer.TextColor = Statics.WelvetoRed;
@@ -49,6 +49,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
             {
                 var stack_ChooseSlot = new StackLayout
                 {
+                    AutomationId = "stack_ChooseSlot",
                     HeightRequest = 35,
                     Padding = new Thickness(10, 5),
                     Orientation = StackOrientation.Horizontal,

@@ -179,6 +179,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
 
 			var labelTop = new Label()
 			{
+				AutomationId = "lbl_BulletTitle",
 				FontSize = 14,
 				TextColor = Statics.WelvetoFontGray,
 				VerticalOptions = LayoutOptions.Start,
@@ -203,6 +204,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
 
 			Label labelBottom = new Label()
 			{
+				AutomationId = "lbl_BulletText",
 				FontSize = 16,
 				TextColor = Statics.WelvetoFontDarkGray,
 				VerticalOptions = LayoutOptions.Start,
@@ -276,11 +278,11 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
 			referanceItemFrame.Content = stack;
 			var stackRow1 = new StackLayout { Spacing = 0, Padding = 0, Margin = 0, Orientation = StackOrientation.Horizontal };
 			stack.Children.Add(stackRow1);
-			var labelReferanceName = new Label { Text = item.Fullname, TextColor = Xamarin.Forms.Color.FromHex("#cc000000"), HorizontalOptions = LayoutOptions.StartAndExpand, FontSize = 16 };
+			var labelReferanceName = new Label { AutomationId = "lbl_ReferenceName", Text = item.Fullname, TextColor = Xamarin.Forms.Color.FromHex("#cc000000"), HorizontalOptions = LayoutOptions.StartAndExpand, FontSize = 16 };
 			stackRow1.Children.Add(labelReferanceName);
 			if (!IsReadOnly)
 			{
-				var imgEdit = new SvgCachedImage() { Source = SvgImageSource.FromFile("ic_edit.svg"), WidthRequest = 20, HeightRequest = 20 };
+				var imgEdit = new SvgCachedImage() { AutomationId = "img_EditReference", Source = SvgImageSource.FromFile("ic_edit.svg"), WidthRequest = 20, HeightRequest = 20 };
 				stackRow1.Children.Add(imgEdit);
 
 				var tapGestureRecognizer = new TapGestureRecognizer();
@@ -298,13 +300,13 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
 				imgEdit.GestureRecognizers.Add(tapGestureRecognizer);
 			}
 
-			var labelRole = new Label { FontSize = 14, TextColor = Statics.WelvetoFontGray, Text = item.CellPhoneText };
+			var labelRole = new Label { AutomationId = "lbl_ReferencePhone", FontSize = 14, TextColor = Statics.WelvetoFontGray, Text = item.CellPhoneText };
 			stack.Children.Add(labelRole);
 
-			var labelCompanyName = new Label { FontSize = 14, TextColor = Statics.WelvetoFontGray, Text = item.CompanyName };
+			var labelCompanyName = new Label { AutomationId = "lbl_ReferenceCompany", FontSize = 14, TextColor = Statics.WelvetoFontGray, Text = item.CompanyName };
 			stack.Children.Add(labelCompanyName);
 
-			var labelGroup = new Label { FontSize = 14, TextColor = Statics.WelvetoFontGray, Text = item.Position };
+			var labelGroup = new Label { AutomationId = "lbl_ReferencePosition", FontSize = 14, TextColor = Statics.WelvetoFontGray, Text = item.Position };
 			stack.Children.Add(labelGroup);
 
 			return referanceItemFrame;

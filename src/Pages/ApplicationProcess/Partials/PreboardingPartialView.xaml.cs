@@ -2,9 +2,14 @@ using Acr.UserDialogs;
 using ApplicantApp.Constants;
 using ApplicantApp.Services.ApiModels.Timeline;
 using ApplicantApp.ViewModels.ApplicationProcess;
+using ApplicantApp.Dependency.File;
+using FFImageLoading.Svg.Forms;
+using Rg.Plugins.Popup.Extensions;
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -143,6 +148,11 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
                     }
                 }
 
+                if (!_viewModel.IsBusy)
+                {
+                    await LoadRequiredDocuments();
+                }
+
                 //For approved business card.
                 if (!_viewModel.IsBusy)
                 {
@@ -182,6 +192,92 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
             // BeginInvokeOnMainThread only queues the lambda, so this runs right away, before any
             // fetch inside the lambda has finished.
             UserDialogs.Instance.HideLoading();
+        }
+
+        private async Task LoadRequiredDocuments()
+        {
+            if (await _viewModel.Run(_viewModel.GetPreboardingRequiredDocumentList(ApplicationId), false))
+            {
+                stack_RequiredDocuments.Children.Clear();
+                foreach (var document in _viewModel.RequiredDocuments.RequiredDocuments)
+                {
+                    stack_RequiredDocuments.Children.Add(GenerateDocumentItem(document));
+                }
+                stack_RequiredDocumentsPart.IsVisible = _viewModel.RequiredDocuments.RequiredDocuments.Any();
+            }
+        }
+
+        /// <summary>
+        /// One card per document: its name, the info icon (its description), the upload or delete
+        /// icon, and the uploaded file's name.
+        /// </summary>
+        private Frame GenerateDocumentItem(ApplicationRequiredDocumentItemModel document)
+        {
+            var infoIcon = new SvgCachedImage { Source = SvgImageSource.FromFile("ic_info_darkgray.svg"), WidthRequest = 20, HeightRequest = 20 };
+            var infoTap = new TapGestureRecognizer();
+            infoTap.Tapped += async (sender, e) =>
+            {
+                await Navigation.PushPopupAsync(new DocumentDescriptionPopupPage { Description = document.Description });
+            };
+            infoIcon.GestureRecognizers.Add(infoTap);
+
+            var actionIcon = new SvgCachedImage { Source = SvgImageSource.FromFile(document.Have ? "ic_close_gray.svg" : "ic_add.svg"), WidthRequest = 20, HeightRequest = 20 };
+            var actionTap = new TapGestureRecognizer();
+            actionTap.Tapped += async (sender, e) =>
+            {
+                if (_viewModel.IsBusy)
+                    return;
+
+                bool changed;
+                if (document.Have)
+                {
+                    changed = await _viewModel.Run(_viewModel.DeletePreboardingRequiredDocument(ApplicationId, document.Id));
+                }
+                else
+                {
+                    FileData file = await FilePicker.Current.PickFile(null);
+                    if (file == null || file.DataArray == null || file.DataArray.Length == 0)
+                        return;
+
+                    var extension = Path.GetExtension(file.FileName).ToLowerInvariant();
+                    var mimeType = extension == ".pdf" ? "application/pdf" : extension == ".png" ? "image/png" : "image/jpeg";
+                    changed = await _viewModel.Run(_viewModel.CreatePreboardingRequiredDocument(ApplicationId, document.Id, Convert.ToBase64String(file.DataArray), file.FileName, mimeType));
+                }
+
+                if (changed)
+                    await LoadRequiredDocuments();
+            };
+            actionIcon.GestureRecognizers.Add(actionTap);
+
+            return new Frame
+            {
+                HasShadow = false,
+                Padding = 0,
+                IsClippedToBounds = true,
+                Margin = new Thickness(0, 0, 0, 20),
+                CornerRadius = 5,
+                Content = new StackLayout
+                {
+                    Spacing = 0,
+                    Padding = new Thickness(10, 15),
+                    BackgroundColor = Color.FromHex("#f5f5f5"),
+                    Children =
+                    {
+                        new StackLayout
+                        {
+                            Spacing = 10,
+                            Orientation = StackOrientation.Horizontal,
+                            Children =
+                            {
+                                new Label { Text = document.Value, TextColor = Color.FromHex("#cc000000"), HorizontalOptions = LayoutOptions.StartAndExpand, FontSize = 16 },
+                                infoIcon,
+                                actionIcon
+                            }
+                        },
+                        new Label { FontSize = 14, TextColor = Statics.WelvetoFontGray, Text = document.Have ? document.FileName : "Henüz yüklemedin." }
+                    }
+                }
+            };
         }
 
         // When Applicant has table picture

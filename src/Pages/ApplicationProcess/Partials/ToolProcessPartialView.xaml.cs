@@ -162,6 +162,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
 
             grid.Children.Add(new Label
             {
+                AutomationId = "lbl_BulletTitle",
                 FontSize = 14,
                 TextColor = Statics.WelvetoFontGray,
                 VerticalOptions = LayoutOptions.Start,
@@ -182,6 +183,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
 
             grid.Children.Add(new Label
             {
+                AutomationId = "lbl_BulletText",
                 FontSize = 16,
                 TextColor = Statics.WelvetoFontDarkGray,
                 VerticalOptions = LayoutOptions.Start,

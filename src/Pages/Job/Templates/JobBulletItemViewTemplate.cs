@@ -36,6 +36,7 @@ namespace ApplicantApp.Pages.Job.Templates
             
             var lbl_BulletValue = new Label()
             {
+                AutomationId = "lbl_BulletValue",
                 FontSize = 16,
                 TextColor = Statics.WelvetoFontDarkGray,
                 VerticalOptions = LayoutOptions.StartAndExpand,
