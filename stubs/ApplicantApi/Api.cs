@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using ApplicantApp.Services.ApiModels;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 
@@ -129,6 +130,48 @@ namespace ApplicantApi
                 return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date)
                     ? date : DateTime.Parse(text, new CultureInfo("tr-TR"));
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        #endregion
+
+        #region Routes
+
+        /// <summary>
+        /// A GET for the signed-in applicant; with a prefix, for one of the applicant's
+        /// applications (its Id under prefix.ApplicationId).
+        /// </summary>
+        public static void MapGet(WebApplication app, Store store, string route, string prefix, Func<Applicant, JobApplication, HttpRequest, IResult> answer)
+        {
+            app.MapGet(route, (HttpRequest request) =>
+            {
+                var applicant = Api.CurrentApplicant(request, store);
+                if (applicant == null)
+                    return Results.Unauthorized();
+                if (prefix == null)
+                    return answer(applicant, null, request);
+                Guid.TryParse(request.Query[prefix + ".ApplicationId"], out var id);
+                var application = store.ApplicationOf(applicant, id);
+                return application == null ? Api.Error("Başvuru bulunamadı.") : answer(applicant, application, request);
+            });
+        }
+
+        /// <summary>
+        /// A POST for the signed-in applicant; with applicationId, for the application whose Id
+        /// the model holds.
+        /// </summary>
+        public static void MapPost<T>(WebApplication app, Store store, string route, Func<T, Guid> applicationId, Func<Applicant, JobApplication, T, IResult> answer) where T : new()
+        {
+            app.MapPost(route, async (HttpRequest request) =>
+            {
+                var applicant = Api.CurrentApplicant(request, store);
+                if (applicant == null)
+                    return Results.Unauthorized();
+                var model = await Api.ReadJson<T>(request);
+                if (applicationId == null)
+                    return answer(applicant, null, model);
+                var application = store.ApplicationOf(applicant, applicationId(model));
+                return application == null ? Api.Error("Başvuru bulunamadı.") : answer(applicant, application, model);
+            });
         }
 
         #endregion

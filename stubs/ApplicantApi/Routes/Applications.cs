@@ -191,28 +191,12 @@ namespace ApplicantApi.Routes
 
         static void Get(WebApplication app, Store store, string name, string prefix, Func<JobApplication, HttpRequest, IResult> answer)
         {
-            app.MapGet(timeline + name, (HttpRequest request) =>
-            {
-                var applicant = Api.CurrentApplicant(request, store);
-                if (applicant == null)
-                    return Results.Unauthorized();
-                Guid.TryParse(request.Query[prefix + ".ApplicationId"], out var id);
-                var application = store.ApplicationOf(applicant, id);
-                return application == null ? Api.Error("Başvuru bulunamadı.") : answer(application, request);
-            });
+            Api.MapGet(app, store, timeline + name, prefix, (applicant, application, request) => answer(application, request));
         }
 
         static void Post<T>(WebApplication app, Store store, string route, Func<T, Guid> applicationId, Func<JobApplication, T, IResult> answer) where T : new()
         {
-            app.MapPost(route, async (HttpRequest request) =>
-            {
-                var applicant = Api.CurrentApplicant(request, store);
-                if (applicant == null)
-                    return Results.Unauthorized();
-                var model = await Api.ReadJson<T>(request);
-                var application = store.ApplicationOf(applicant, applicationId(model));
-                return application == null ? Api.Error("Başvuru bulunamadı.") : answer(application, model);
-            });
+            Api.MapPost<T>(app, store, route, applicationId, (applicant, application, model) => answer(application, model));
         }
 
         static ReferrerEmployeeItemModel Fill(Store store, ReferrerEmployeeItemModel reference, string name, string surname, Guid countryId, string phone, string company, string position)

@@ -22,16 +22,16 @@ namespace ApplicantApi.Routes
         {
             #region Offer
 
-            Get(app, store, timeline + "GetApplicationJobOffer", "getApplicationJobOfferRequestModel", (applicant, application, request) =>
+            Api.MapGet(app, store, timeline + "GetApplicationJobOffer", "getApplicationJobOfferRequestModel", (applicant, application, request) =>
                 store.JobOffers.TryGetValue(application.Id, out var offer) ? Api.Ok(offer) : Api.Error("Bu başvuru için bir teklif yok."));
 
-            Get(app, store, "/api/v1/General/GetLanguageJobCompensation", null, (applicant, application, request) =>
+            Api.MapGet(app, store, "/api/v1/General/GetLanguageJobCompensation", null, (applicant, application, request) =>
                 Api.Ok(new GetLanguageJobCompensationResponseModel { LanguageJobCompensations = store.LanguageJobCompensations }));
 
             // The premium paid on each of the year's four bonus dates for a start on StartJobDate:
             // in full for a period worked whole, by the days worked for the period it starts in,
             // none (and hidden) for the periods before it.
-            Get(app, store, "/api/v1/Job/GetBonusAmount", null, (applicant, application, request) =>
+            Api.MapGet(app, store, "/api/v1/Job/GetBonusAmount", null, (applicant, application, request) =>
             {
                 var model = Api.ReadQuery<GetBonusAmountRequestModel>(request, "getBonusAmountRequestModel");
                 var offer = store.Applications.Where(a => a.ApplicantId == applicant.Id)
@@ -60,7 +60,7 @@ namespace ApplicantApi.Routes
 
             #region Personal information
 
-            Get(app, store, timeline + "GetApplicantPersonalInformation", null, (applicant, application, request) =>
+            Api.MapGet(app, store, timeline + "GetApplicantPersonalInformation", null, (applicant, application, request) =>
             {
                 var forms = store.PersonalFormsOf(applicant);
                 return Api.Ok(new GetApplicantPersonalInformationResponseModel
@@ -76,7 +76,7 @@ namespace ApplicantApi.Routes
                 });
             });
 
-            Post<UpdateApplicantPersonalInformationRequestModel>(app, store, timeline + "UpdateApplicantPersonalInformation", null, (applicant, application, model) =>
+            Api.MapPost<UpdateApplicantPersonalInformationRequestModel>(app, store, timeline + "UpdateApplicantPersonalInformation", null, (applicant, application, model) =>
             {
                 if (string.IsNullOrWhiteSpace(model.Name) || string.IsNullOrWhiteSpace(model.Surname) || string.IsNullOrWhiteSpace(model.Address))
                     return Api.Error("Kullandığın ad, soyad ve adresini doldurmalısın.");
@@ -88,7 +88,7 @@ namespace ApplicantApi.Routes
             });
 
             // Saved as sent; an empty name is a removed contact.
-            Get(app, store, timeline + "GetApplicantEmergencyContact", null, (applicant, application, request) =>
+            Api.MapGet(app, store, timeline + "GetApplicantEmergencyContact", null, (applicant, application, request) =>
             {
                 var contact = store.PersonalFormsOf(applicant).EmergencyContact;
                 return Api.Ok(new GetApplicantEmergencyContactResponseModel
@@ -102,13 +102,13 @@ namespace ApplicantApi.Routes
                 });
             });
 
-            Post<UpdateApplicantEmergencyContactRequestModel>(app, store, timeline + "UpdateApplicantEmergencyContact", null, (applicant, application, model) =>
+            Api.MapPost<UpdateApplicantEmergencyContactRequestModel>(app, store, timeline + "UpdateApplicantEmergencyContact", null, (applicant, application, model) =>
             {
                 store.PersonalFormsOf(applicant).EmergencyContact = model;
                 return Api.Ok(new UpdateApplicantEmergencyContactResponseModel());
             });
 
-            Get(app, store, timeline + "GetApplicantSpouse", null, (applicant, application, request) =>
+            Api.MapGet(app, store, timeline + "GetApplicantSpouse", null, (applicant, application, request) =>
             {
                 var spouse = store.PersonalFormsOf(applicant).Spouse;
                 return Api.Ok(new GetApplicantSpouseResponseModel
@@ -120,13 +120,13 @@ namespace ApplicantApi.Routes
                 });
             });
 
-            Post<UpdateApplicantSpouseRequestModel>(app, store, timeline + "UpdateApplicantSpouse", null, (applicant, application, model) =>
+            Api.MapPost<UpdateApplicantSpouseRequestModel>(app, store, timeline + "UpdateApplicantSpouse", null, (applicant, application, model) =>
             {
                 store.PersonalFormsOf(applicant).Spouse = model;
                 return Api.Ok(new UpdateApplicantSpouseResponseModel());
             });
 
-            Get(app, store, timeline + "GetApplicantOtherPersonalInformation", null, (applicant, application, request) =>
+            Api.MapGet(app, store, timeline + "GetApplicantOtherPersonalInformation", null, (applicant, application, request) =>
             {
                 var info = store.PersonalFormsOf(applicant).OtherPersonalInformation;
                 var bloodGroup = store.BloodGroupTypes.FirstOrDefault(b => b.Value == info.BloodType)?.Text;
@@ -148,37 +148,37 @@ namespace ApplicantApi.Routes
                 });
             });
 
-            Post<UpdateApplicantOtherPersonalInformationRequestModel>(app, store, timeline + "UpdateApplicantOtherPersonalInformation", null, (applicant, application, model) =>
+            Api.MapPost<UpdateApplicantOtherPersonalInformationRequestModel>(app, store, timeline + "UpdateApplicantOtherPersonalInformation", null, (applicant, application, model) =>
             {
                 store.PersonalFormsOf(applicant).OtherPersonalInformation = model;
                 return Api.Ok(new UpdateApplicantOtherPersonalInformationResponseModel());
             });
 
-            Get(app, store, "/api/v1/General/GetBloodGroupTypes", null, (applicant, application, request) =>
+            Api.MapGet(app, store, "/api/v1/General/GetBloodGroupTypes", null, (applicant, application, request) =>
                 Api.Ok(new GetBloodGroupTypesResponseModel { BloodGroupTypes = store.BloodGroupTypes }));
 
             #endregion
 
             #region Company contacts
 
-            Get(app, store, timeline + "GetApplicantCompanyContacts", "getApplicantCompanyContactsRequestModel", (applicant, application, request) =>
+            Api.MapGet(app, store, timeline + "GetApplicantCompanyContacts", "getApplicantCompanyContactsRequestModel", (applicant, application, request) =>
                 Api.Ok(new GetApplicantCompanyContactResponseModel { CompanyContactList = Store.Of(store.CompanyContacts, application.Id) }));
 
-            Get(app, store, timeline + "GetApplicantCompanyContactDetail", "getApplicantCompanyContactDetailRequestModel", (applicant, application, request) =>
+            Api.MapGet(app, store, timeline + "GetApplicantCompanyContactDetail", "getApplicantCompanyContactDetailRequestModel", (applicant, application, request) =>
             {
                 var id = Api.ReadQuery<GetApplicantCompanyContactDetailRequestModel>(request, "getApplicantCompanyContactDetailRequestModel").CompanyContactId;
                 var contact = Store.Of(store.CompanyContacts, application.Id).FirstOrDefault(c => c.Id == id);
                 return contact == null ? Api.Error("Kişi bulunamadı.") : Api.Ok(new GetApplicantCompanyContactDetailResponseModel { CompanyContact = contact });
             });
 
-            Post<CreateApplicantCompanyContactRequestModel>(app, store, timeline + "CreateApplicantCompanyContact", m => m.ApplicationId, (applicant, application, model) =>
+            Api.MapPost<CreateApplicantCompanyContactRequestModel>(app, store, timeline + "CreateApplicantCompanyContact", m => m.ApplicationId, (applicant, application, model) =>
             {
                 var contact = new ApplicantCompanyContactItem { Id = Guid.NewGuid(), Name = model.CompanyContactName, Surname = model.CompanyContactSurname, RelationLevel = model.CompanyContactRelationLevel };
                 Store.Of(store.CompanyContacts, application.Id).Add(contact);
                 return Api.Ok(new CreateApplicantCompanyContactResponseModel { CompanyContactId = contact.Id });
             });
 
-            Post<UpdateApplicantCompanyContactRequestModel>(app, store, timeline + "UpdateApplicantCompanyContact", m => m.ApplicationId, (applicant, application, model) =>
+            Api.MapPost<UpdateApplicantCompanyContactRequestModel>(app, store, timeline + "UpdateApplicantCompanyContact", m => m.ApplicationId, (applicant, application, model) =>
             {
                 var contact = Store.Of(store.CompanyContacts, application.Id).FirstOrDefault(c => c.Id == model.CompanyContactId);
                 if (contact == null)
@@ -189,7 +189,7 @@ namespace ApplicantApi.Routes
                 return Api.Ok(new UpdateApplicantCompanyContactResponseModel());
             });
 
-            Post<DeleteApplicantCompanyContactRequestModel>(app, store, timeline + "DeleteApplicantCompanyContact", m => m.ApplicationId, (applicant, application, model) =>
+            Api.MapPost<DeleteApplicantCompanyContactRequestModel>(app, store, timeline + "DeleteApplicantCompanyContact", m => m.ApplicationId, (applicant, application, model) =>
                 Store.Of(store.CompanyContacts, application.Id).RemoveAll(c => c.Id == model.CompanyContactId) == 0
                     ? Api.Error("Kişi bulunamadı.")
                     : Api.Ok(new DeleteApplicantCompanyContactResponseModel()));
@@ -198,7 +198,7 @@ namespace ApplicantApi.Routes
 
             #region Required documents
 
-            Get(app, store, timeline + "GetEvaluationRequiredDocumentList", "getEvaluationRequiredDocumentListRequestModel", (applicant, application, request) =>
+            Api.MapGet(app, store, timeline + "GetEvaluationRequiredDocumentList", "getEvaluationRequiredDocumentListRequestModel", (applicant, application, request) =>
                 Api.Ok(new GetEvaluationRequiredDocumentListResponseModel
                 {
                     RequiredDocuments = Store.Of(store.EvaluationDocuments, application.Id).Select(d => new EvaluationRequiredDocumentItemModel
@@ -208,15 +208,15 @@ namespace ApplicantApi.Routes
                     }).ToList()
                 }));
 
-            Post<CreateEvaluationRequiredDocumentRequestModel>(app, store, timeline + "CreateEvaluationRequiredDocument", m => m.ApplicationId, (applicant, application, model) =>
+            Api.MapPost<CreateEvaluationRequiredDocumentRequestModel>(app, store, timeline + "CreateEvaluationRequiredDocument", m => m.ApplicationId, (applicant, application, model) =>
                 Upload(Store.Of(store.EvaluationDocuments, application.Id).FirstOrDefault(d => d.Id == model.ApplicationRequiredDocumentId),
                     model.FileName, model.MimeType, model.Base64String) ?? Api.Ok(new CreateEvaluationRequiredDocumentResponseModel()));
 
-            Post<DeleteEvaluationRequiredDocumentRequestModel>(app, store, timeline + "DeleteEvaluationRequiredDocument", m => m.ApplicationId, (applicant, application, model) =>
+            Api.MapPost<DeleteEvaluationRequiredDocumentRequestModel>(app, store, timeline + "DeleteEvaluationRequiredDocument", m => m.ApplicationId, (applicant, application, model) =>
                 Remove(Store.Of(store.EvaluationDocuments, application.Id).FirstOrDefault(d => d.DocumentId == model.ApplicationDocumentId))
                     ?? Api.Ok(new DeleteEvaluationRequiredDocumentResponseModel()));
 
-            Get(app, store, timeline + "GetPreboardingRequiredDocumentList", "getPreboardingRequiredDocumentListRequestModel", (applicant, application, request) =>
+            Api.MapGet(app, store, timeline + "GetPreboardingRequiredDocumentList", "getPreboardingRequiredDocumentListRequestModel", (applicant, application, request) =>
                 Api.Ok(new GetPreboardingRequiredDocumentListResponseModel
                 {
                     RequiredDocuments = PreboardingOf(store, application).Documents.OrderBy(d => d.Order).Select(d => new ApplicationRequiredDocumentItemModel
@@ -226,11 +226,11 @@ namespace ApplicantApi.Routes
                     }).ToList()
                 }));
 
-            Post<CreatePreboardingRequiredDocumentRequestModel>(app, store, timeline + "CreatePreboardingRequiredDocument", m => m.ApplicationId, (applicant, application, model) =>
+            Api.MapPost<CreatePreboardingRequiredDocumentRequestModel>(app, store, timeline + "CreatePreboardingRequiredDocument", m => m.ApplicationId, (applicant, application, model) =>
                 Upload(PreboardingOf(store, application).Documents.FirstOrDefault(d => d.Id == model.ApplicationRequiredDocumentId),
                     model.FileName, model.MimeType, model.Base64String) ?? Api.Ok(new CreatePreboardingRequiredDocumentResponseModel()));
 
-            Post<DeletePreboardingRequiredDocumentRequestModel>(app, store, timeline + "DeletePreboardingRequiredDocument", m => m.ApplicationId, (applicant, application, model) =>
+            Api.MapPost<DeletePreboardingRequiredDocumentRequestModel>(app, store, timeline + "DeletePreboardingRequiredDocument", m => m.ApplicationId, (applicant, application, model) =>
                 Remove(PreboardingOf(store, application).Documents.FirstOrDefault(d => d.Id == model.ApplicationRequiredDocumentId))
                     ?? Api.Ok(new DeletePreboardingRequiredDocumentResponseModel()));
 
@@ -238,7 +238,7 @@ namespace ApplicantApi.Routes
 
             #region Check and share
 
-            Post<ApproveApplicantInformationRequestModel>(app, store, "/api/v1/Applicant/ApproveApplicantInformation", m => m.ApplicationId, (applicant, application, model) =>
+            Api.MapPost<ApproveApplicantInformationRequestModel>(app, store, "/api/v1/Applicant/ApproveApplicantInformation", m => m.ApplicationId, (applicant, application, model) =>
                 application.ApproveInformation()
                     ? Api.Ok(new ApproveApplicantInformationResponseModel())
                     : Api.Error("Bu başvuruda onaylanacak bilgi yok."));
@@ -247,7 +247,7 @@ namespace ApplicantApi.Routes
 
             #region Preboarding
 
-            Get(app, store, timeline + "GetOnBoardingBuddy", "getOnBoardingBuddyRequestModel", (applicant, application, request) =>
+            Api.MapGet(app, store, timeline + "GetOnBoardingBuddy", "getOnBoardingBuddyRequestModel", (applicant, application, request) =>
             {
                 var preboarding = PreboardingOf(store, application);
                 return Api.Ok(new GetOnBoardingBuddyResponseModel
@@ -259,13 +259,13 @@ namespace ApplicantApi.Routes
                 });
             });
 
-            Get(app, store, "/api/v1/Applicant/GetApplicantTablePicture", "getApplicantTablePictureRequestModel", (applicant, application, request) =>
+            Api.MapGet(app, store, "/api/v1/Applicant/GetApplicantTablePicture", "getApplicantTablePictureRequestModel", (applicant, application, request) =>
             {
                 var preboarding = PreboardingOf(store, application);
                 return Api.Ok(new GetApplicantTablePictureResponseModel { Base64String = preboarding.TablePicture, MimeType = preboarding.TablePictureMimeType });
             });
 
-            Get(app, store, timeline + "GetApplicantBusinessCard", "getApplicantBusinessCardRequestModel", (applicant, application, request) =>
+            Api.MapGet(app, store, timeline + "GetApplicantBusinessCard", "getApplicantBusinessCardRequestModel", (applicant, application, request) =>
             {
                 var card = PreboardingOf(store, application).BusinessCard;
                 var code = store.PhoneCode(card.CountryId);
@@ -284,7 +284,7 @@ namespace ApplicantApi.Routes
             });
 
             // Saving the card approves it; the phone is kept only when it goes on the card.
-            Post<UpdateApplicantBusinessCardRequestModel>(app, store, timeline + "UpdateApplicantBusinessCard", m => m.ApplicationId, (applicant, application, model) =>
+            Api.MapPost<UpdateApplicantBusinessCardRequestModel>(app, store, timeline + "UpdateApplicantBusinessCard", m => m.ApplicationId, (applicant, application, model) =>
             {
                 var usePhone = model.UsePhoneOnBusinessCard == true;
                 if (string.IsNullOrWhiteSpace(model.Name) || string.IsNullOrWhiteSpace(model.Surname)
@@ -349,40 +349,6 @@ namespace ApplicantApi.Routes
             slot.DocumentId = null;
             slot.FileName = slot.MimeType = slot.Base64String = null;
             return null;
-        }
-
-        /// <summary>
-        /// A GET for the signed-in applicant; with a prefix, for one of the applicant's
-        /// applications (its Id under prefix.ApplicationId).
-        /// </summary>
-        static void Get(WebApplication app, Store store, string route, string prefix, Func<Applicant, JobApplication, HttpRequest, IResult> answer)
-        {
-            app.MapGet(route, (HttpRequest request) =>
-            {
-                var applicant = Api.CurrentApplicant(request, store);
-                if (applicant == null)
-                    return Results.Unauthorized();
-                if (prefix == null)
-                    return answer(applicant, null, request);
-                Guid.TryParse(request.Query[prefix + ".ApplicationId"], out var id);
-                var application = store.ApplicationOf(applicant, id);
-                return application == null ? Api.Error("Başvuru bulunamadı.") : answer(applicant, application, request);
-            });
-        }
-
-        static void Post<T>(WebApplication app, Store store, string route, Func<T, Guid> applicationId, Func<Applicant, JobApplication, T, IResult> answer) where T : new()
-        {
-            app.MapPost(route, async (HttpRequest request) =>
-            {
-                var applicant = Api.CurrentApplicant(request, store);
-                if (applicant == null)
-                    return Results.Unauthorized();
-                var model = await Api.ReadJson<T>(request);
-                if (applicationId == null)
-                    return answer(applicant, null, model);
-                var application = store.ApplicationOf(applicant, applicationId(model));
-                return application == null ? Api.Error("Başvuru bulunamadı.") : answer(applicant, application, model);
-            });
         }
     }
 }
