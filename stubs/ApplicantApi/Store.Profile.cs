@@ -87,18 +87,20 @@ namespace ApplicantApi
         /// </summary>
         public void FillPreviewSections(Applicant applicant, GetApplicantProfilePreviewResponseModel preview)
         {
-            preview.ApplicantWorkExperiences = WorkExperiences.Where(x => x.ApplicantId == applicant.Id).Select(x => new ApplicantWorkExperienceItemModel
+            // Line1-Line4 as the profile lists fill them, which the application's CV body reads; the
+            // preview also reads an experience's Line5 and Line6, and an education's school as Line4.
+            preview.ApplicantWorkExperiences = WorkExperiences.Where(x => x.ApplicantId == applicant.Id).Select(x =>
             {
-                Line1 = x.ApplicantPosition,
-                Line5 = Item("Companies", x.AccountId)?.Value ?? x.OtherCompanyName ?? x.Company,
-                Line6 = x.BeginDate?.Year + " - " + (x.StillWorking == true ? "Devam ediyor" : x.EndDate?.Year.ToString()),
-                JobDefinition = x.JobDefinition
+                var item = Routes.Competence.ExperienceItem(this, x);
+                item.Line5 = Item("Companies", x.AccountId)?.Value ?? x.OtherCompanyName ?? x.Company;
+                item.Line6 = x.BeginDate?.Year + " - " + (x.StillWorking == true ? "Devam ediyor" : x.EndDate?.Year.ToString());
+                return item;
             }).ToList();
-            preview.ApplicantEducationInfos = EducationInfos.Where(x => x.ApplicantId == applicant.Id).Select(x => new ApplicantEducationInfoItemModel
+            preview.ApplicantEducationInfos = EducationInfos.Where(x => x.ApplicantId == applicant.Id).Select(x =>
             {
-                Line4 = Item("Schools", x.University)?.Value ?? x.OtherSchoolName ?? x.HighSchoolName ?? x.SchoolName,
-                Line2 = Item("SchoolSections", x.UniversitySection)?.Value ?? x.OtherEducationSectionName,
-                Line3 = Picklist("EducationStatus", x.EducationStatus)?.Text
+                var item = Routes.Competence.EducationItem(this, x);
+                item.Line4 = item.Line1;
+                return item;
             }).ToList();
             preview.ApplicantLanguages = LanguageInfos.Where(x => x.ApplicantId == applicant.Id).Select(x => new ApplicantLanguageItemModel
             {

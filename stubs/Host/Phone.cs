@@ -281,6 +281,8 @@ namespace Host
                     var datePicker = Find<DatePicker>(target);
                     if (!DateTime.TryParseExact(argument, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date))
                         throw new CommandError("date NAME yyyy-MM-dd");
+                    if (!datePicker.IsEnabled)
+                        throw new CommandError(target + " is not enabled");
                     SetFocus(datePicker, true);
                     datePicker.Date = date;
                     SetFocus(datePicker, false);

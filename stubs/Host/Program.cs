@@ -17,6 +17,8 @@ namespace Host
             var server = await ApplicantApiServer.StartAsync("http://127.0.0.1:0");
             Environment.SetEnvironmentVariable("APIURL", server.Urls.First());
 
+            // A phone always has its app data folder (~/.local/share), where the app keeps its cache.
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
             Phone.Start(args.Contains("--ios"));
             Console.WriteLine(Phone.Screen());
             string line;

@@ -82,6 +82,7 @@ namespace ApplicantApp.Tests
             Assert.Contains("lbl_HorizontalTitle Label \"Başvurun olumlu değerlendirildi\"" + NL + "stack_Body StackLayout" + NL + "stack_Experiences", screen);
             Assert.DoesNotContain("lbl_InterviewDate", screen);
             Assert.Equal(screen, Phone.Run("tap stack_Offer"));
+            Assert.Contains("stack_Educations/1 Label \"Orta Doğu Teknik Üniversitesi\"", Phone.Run("show stack_Educations"));
         }
 
         [Fact]

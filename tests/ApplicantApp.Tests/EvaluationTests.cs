@@ -50,6 +50,7 @@ namespace ApplicantApp.Tests
             Assert.Contains("OtherRightsPopupPage/7 Label \"Yemek kartı: İş günü başına\"", Run("back", "tap stack_Benefits/5", "show OtherRightsPopupPage"));
             Assert.StartsWith("HealthSystemDetailsPage", Run("back", "tap lbl_OpenHealtSystemDetail", "tap lbl_OpenCorporationList"));
             Assert.StartsWith("PensionSystemDetailsPage", Run("tap stack_TopBack", "tap lbl_OpenPensionSystemDetail", "tap lbl_OpenRalnemex"));
+            Assert.StartsWith("HealthSystemDetailsPage", Run("back", "tap lbl_OpenHealtSystemDetail"));
             Assert.Contains("[open] https://careers.example/corporations", Printed());
             Assert.Contains("[open] https://careers.example/ralnemex", Printed());
         }
@@ -64,6 +65,7 @@ namespace ApplicantApp.Tests
             Assert.Contains(string.Join(NL, "lbl_TotalRevenueAmountText Label \"Toplam Aylık Brüt Gelir\"", "lbl_TotalRevenueAmount Label \"35.000 TL \"",
                 "lbl_SalaryInWelvetoText Label \"Maaşlar ayda bir, yılda 12 kez ödenir.\""), screen);
             Assert.DoesNotContain("lbl_AnnualGrossSalary", screen);
+            Assert.DoesNotContain("frame_DateOfPremium", screen);
         }
 
         [Fact]
@@ -108,7 +110,7 @@ namespace ApplicantApp.Tests
         {
             Open("Muhasebe Uzman Yardımcısı");
 
-            string screen = Run("tap frame_AddNewSpouse", "type entry_Firstname can", "type entry_Lastname yılmaz", "tap stack_Working", "tap stack_Add",
+            string screen = Run("tap frame_AddNewSpouse", "back", "tap frame_AddNewSpouse", "type entry_Firstname can", "type entry_Lastname yılmaz", "tap stack_Working", "tap stack_Add",
                 "tap stack_Spouse/2", "tap stack_NotWorking", "tap stack_Update", "show stack_Spouse");
             Assert.Contains(string.Join(NL, "stack_Spouse/1 Label \"Can Yılmaz\"", "stack_Spouse/2 SvgCachedImage \"ic_edit.svg\"", "stack_Spouse/3 Label \"Çalışmıyor\""), screen);
             Assert.DoesNotContain("stack_Spouse/", Run("tap stack_Spouse/2", "tap stack_Delete", "show stack_Spouse"));
@@ -162,7 +164,7 @@ namespace ApplicantApp.Tests
             Assert.Contains("stack_RequiredDocuments/4 Label \"Henüz yüklemedin.\"", Run("tap stack_RequiredDocuments/3", "show stack_RequiredDocuments"));
             Assert.Contains("DocumentDescriptionPopupPage/4 Label \"Maaşının yatacağı hesabın IBAN bilgisi\"", Run("tap stack_RequiredDocuments/2", "show DocumentDescriptionPopupPage"));
 
-            screen = Run("back", "tap stack_UpdateBusinessCard", "type entry_PrefferedName ayşe nur", "tap stack_UsePhoneOnBoardingCard",
+            screen = Run("back", "tap stack_UpdateBusinessCard", "back", "tap stack_UpdateBusinessCard", "type entry_PrefferedName ayşe nur", "tap stack_UsePhoneOnBoardingCard",
                 "type entry_MobilePhone 5321234567", "tap stack_Approve", "show stack_BusinessCard");
             Assert.DoesNotContain("frame_UpdateBusinessCard", screen);
             Assert.Contains(string.Join(NL, "stack_BusinessCard/1 Label \"Ayşe Nur Yılmaz\"", "stack_BusinessCard/2 Label \"+905321234567\""), screen);

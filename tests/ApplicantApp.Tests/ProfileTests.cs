@@ -163,7 +163,8 @@ namespace ApplicantApp.Tests
 
             Assert.Contains("lbl_MilitaryStatusError Label \"Bu alanı doldurmalısın.\"", Run("tap stack_Update"));
             string year = (DateTime.Now.Year + 1).ToString();
-            Run("pick picker_MilitaryStatus Tecilli", "pick picker_Month Mayıs", "pick picker_Year " + year, "tap stack_Update");
+            Assert.Contains("lbl_DelayedError Label \"Bu alanı doldurmalısın.\"", Run("pick picker_MilitaryStatus Tecilli", "pick picker_Year " + year, "tap stack_Update"));
+            Run("pick picker_Month Mayıs", "tap stack_Update");
             Assert.Equal(50269, Profile.MilitaryStatus); // delayed
             Assert.Contains("Label \"Tecilli (05/" + year + ")\"", Run("show stack_MilitaryStatusInner"));
         }

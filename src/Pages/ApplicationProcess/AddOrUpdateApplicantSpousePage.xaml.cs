@@ -105,6 +105,13 @@ namespace ApplicantApp.Pages.ApplicationProcess
             stack_Delete.GestureRecognizers.Add(tpc_Delete);
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // Also sent here so listeners learn of the close however the page leaves.
+            MessagingCenter.Send(this, "IsPagePopuped");
+        }
+
         protected override async void OnAppearing()
         {
             base.OnAppearing();

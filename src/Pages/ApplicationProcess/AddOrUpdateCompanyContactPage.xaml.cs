@@ -137,6 +137,13 @@ namespace ApplicantApp.Pages.ApplicationProcess
             stack_Delete.GestureRecognizers.Add(stack_Delete_Tap);
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // Also sent here so listeners learn of the close however the page leaves.
+            MessagingCenter.Send(this, "IsPagePopuped");
+        }
+
         protected async override void OnAppearing()
         {
             base.OnAppearing();

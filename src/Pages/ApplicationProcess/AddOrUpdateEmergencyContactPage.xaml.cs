@@ -122,6 +122,13 @@ namespace ApplicantApp.Pages.ApplicationProcess
             stack_Delete.GestureRecognizers.Add(emergencyPageDelete);
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // Also sent here so listeners learn of the close however the page leaves.
+            MessagingCenter.Send(this, "IsPagePopuped");
+        }
+
         protected override async void OnAppearing()
         {
             base.OnAppearing();

@@ -130,6 +130,13 @@ namespace ApplicantApp.Pages.ApplicationProcess
         /// Blood groups are fetched on every appearance, but the UI is built only while IsLoaded is
         /// false.
         /// </summary>
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // Also sent here so listeners learn of the close however the page leaves.
+            MessagingCenter.Send(this, "IsPagePopuped");
+        }
+
         protected async override void OnAppearing()
         {
             base.OnAppearing();

@@ -38,5 +38,12 @@ namespace ApplicantApp.Pages.ApplicationProcess
             };
             lbl_OpenRalnemex.GestureRecognizers.Add(tap_OpenRalnemex);
         }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // Also sent here so listeners learn of the close however the page leaves.
+            MessagingCenter.Send(this, "IsPagePopuped");
+        }
     }
 }

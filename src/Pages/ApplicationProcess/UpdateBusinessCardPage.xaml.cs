@@ -102,6 +102,13 @@ namespace ApplicantApp.Pages.ApplicationProcess
             };
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // Also sent here so listeners learn of the close however the page leaves.
+            MessagingCenter.Send(this, "IsPagePopuped");
+        }
+
         protected override async void OnAppearing()
         {
             base.OnAppearing();

@@ -35,6 +35,16 @@ namespace ApplicantApp.Pages.LoginRegister
                     return;
                 _linkedinPageType = value;
                 OnPropertyChanged("LinkedinPageType");
+
+                // The title follows the type, which callers set after the constructor.
+                if (LinkedinPageType == LinkedinPageTypes.Register)
+                {
+                    lbl_PageTitle.Text = ApplicantApp.Resources.AppResources.CreateNewProfileWithLinkedIn;
+                }
+                else if (LinkedinPageType == LinkedinPageTypes.Login)
+                {
+                    lbl_PageTitle.Text = ApplicantApp.Resources.AppResources.LoginWithLinkedin;
+                }
             }
         }
 
@@ -71,17 +81,6 @@ namespace ApplicantApp.Pages.LoginRegister
                 Navigation.PopModalAsync();
             };
             stack_Close.GestureRecognizers.Add(closeGesture);
-
-            // LinkedinPageType is still at its default while the constructor runs; a value set
-            // later through an object initializer does not change the title.
-            if (LinkedinPageType == LinkedinPageTypes.Register)
-            {
-                lbl_PageTitle.Text = ApplicantApp.Resources.AppResources.CreateNewProfileWithLinkedIn;
-            }
-            else if (LinkedinPageType == LinkedinPageTypes.Login)
-            {
-                lbl_PageTitle.Text = ApplicantApp.Resources.AppResources.LoginWithLinkedin;
-            }
 
 
             webview_LoginRegister.Navigated += async (sender, e) =>

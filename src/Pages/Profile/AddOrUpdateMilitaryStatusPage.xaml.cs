@@ -198,8 +198,12 @@ namespace ApplicantApp.Pages.Profile
 					else
 					{
 						picker_Year.PickerIsNotValid = false;
-						lbl_DelayedError.Text = string.Empty;
-						lbl_DelayedError.IsVisible = false;
+						// The error stays while the month is missing.
+						if (_viewModel.SelectedMonth != null)
+						{
+							lbl_DelayedError.Text = string.Empty;
+							lbl_DelayedError.IsVisible = false;
+						}
 					}
 				}
 			}

@@ -67,6 +67,7 @@ namespace ApplicantApp.ViewModels.Master
                 else if (result.BaseResponseModelStatus == BaseResponseModelStatus.Success)
                 {
                     ApplicantDashboardProfileInfo = result;
+                    App.Firstname = result.FirstName;
                     return true;
                 }
             }

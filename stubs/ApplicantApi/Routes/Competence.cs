@@ -232,7 +232,7 @@ namespace ApplicantApi.Routes
 
         #region Answers
 
-        static ApplicantWorkExperienceItemModel ExperienceItem(Store store, WorkExperience x)
+        internal static ApplicantWorkExperienceItemModel ExperienceItem(Store store, WorkExperience x)
         {
             var city = store.Item("Cities", x.CityId);
             var country = store.Item("Countries", x.CountryId);
@@ -250,7 +250,7 @@ namespace ApplicantApi.Routes
             };
         }
 
-        static ApplicantEducationInfoItemModel EducationItem(Store store, EducationInfo x)
+        internal static ApplicantEducationInfoItemModel EducationItem(Store store, EducationInfo x)
         {
             var school = store.Item("Schools", x.University);
             var section = store.Item("SchoolSections", x.UniversitySection);
