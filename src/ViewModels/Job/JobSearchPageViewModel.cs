@@ -7,7 +7,6 @@ using LookupItemModel = ApplicantApp.Pages.LookupItemModel;
 using ApplicantApp.Resources;
 using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.General;
-using Newtonsoft.Json;
 
 namespace ApplicantApp.ViewModels.Job
 {
@@ -102,27 +101,15 @@ namespace ApplicantApp.ViewModels.Job
         public async Task GetCities()
         {
             var response = await ApiManager.GetCities(new GetCitiesRequestModel { IsJobSearchPage = true });
-            if (response.IsSuccessStatusCode)
+            var result = await this.Read<GetCitiesResponseModel>(response);
+            if (result != null)
             {
-                var json = await response.Content.ReadAsStringAsync();
-                var result = await Task.Run(() => JsonConvert.DeserializeObject<GetCitiesResponseModel>(json));
-                if (result.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(result.BaseErrorMessage))
+                var cities = new List<IPicker> { new PickerItemModel<Guid> { Text = AppResources.AllCity, Value = Guid.Empty } };
+                foreach (var city in result.Cities.Where(z => z.AppearJobFilter))
                 {
-                    ShowErrorMessage(result.BaseErrorMessage);
+                    cities.Add(new PickerItemModel<Guid> { Text = city.Name, Value = city.Id });
                 }
-                else if (result.ModelStateErrors != null)
-                {
-                    ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
-                }
-                else if (result.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    var cities = new List<IPicker> { new PickerItemModel<Guid> { Text = AppResources.AllCity, Value = Guid.Empty } };
-                    foreach (var city in result.Cities.Where(z => z.AppearJobFilter))
-                    {
-                        cities.Add(new PickerItemModel<Guid> { Text = city.Name, Value = city.Id });
-                    }
-                    Cities = cities;
-                }
+                Cities = cities;
             }
         }
     }

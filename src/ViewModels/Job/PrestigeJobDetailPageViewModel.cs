@@ -15,7 +15,7 @@ namespace ApplicantApp.ViewModels.Job
         public async Task<GetPrestigeJobDetailResponseModel> GetPrestigeJobById(Guid jobAdId)
         {
             var response = await ApiManager.GetPrestigeJobDetail(new GetPrestigeJobDetailRequestModel { JobId = jobAdId });
-            return await Read<GetPrestigeJobDetailResponseModel>(response);
+            return await this.Read<GetPrestigeJobDetailResponseModel>(response);
         }
     }
 }

@@ -1,12 +1,9 @@
 using System;
-using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using ApplicantApp.Helpers;
 using ApplicantApp.Resources;
-using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.LoginRegister;
-using Newtonsoft.Json;
 
 namespace ApplicantApp.ViewModels.LoginRegister
 {
@@ -107,43 +104,28 @@ namespace ApplicantApp.ViewModels.LoginRegister
                     ConfirmPassword = ConfirmPassword
                 });
 
-            if (response.IsSuccessStatusCode)
+            var outModel = await this.Read<CheckApplicantEmailAndPasswordResponseModel>(response);
+            if (outModel != null)
             {
-                string responseString = await response.Content.ReadAsStringAsync();
-                var outModel = await Task.Run(() =>
-                    JsonConvert.DeserializeObject<CheckApplicantEmailAndPasswordResponseModel>(responseString));
-
-                if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Error ||
-                    !string.IsNullOrEmpty(outModel.BaseErrorMessage))
+                switch (outModel.CheckEmailExistingStatus)
                 {
-                    ShowErrorMessage(outModel.BaseErrorMessage, null);
-                }
-                else if (outModel.ModelStateErrors != null)
-                {
-                    ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault(), null);
-                }
-                else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    switch (outModel.CheckEmailExistingStatus)
-                    {
-                        case CheckEmailExistingStatus.DoesNotExist:
-                        case CheckEmailExistingStatus.EmailSubscription:
-                        case CheckEmailExistingStatus.UserHasNoEmailVerification:
-                            return true;
-                        case CheckEmailExistingStatus.EmailExist:
-                            ShowErrorMessage("Bu e-posta adresiyle kayıtlı bir hesap var. Giriş yapabilirsin.", AppResources.Warning);
-                            break;
-                        case CheckEmailExistingStatus.Deactive:
-                            ShowErrorMessage("Bu e-posta adresine bağlı hesap aktif değil.", AppResources.Warning);
-                            break;
-                        case CheckEmailExistingStatus.AccountClosed:
-                            ShowErrorMessage("Bu e-posta adresine bağlı hesap " +
-                                             outModel.AccountClosedDate.ToString("dd.MM.yyyy") + " tarihinde kapatıldı.", AppResources.Warning);
-                            break;
-                        default:
-                            ShowErrorMessage("Bir sorun oluştu.Lütfen daha sonra tekrar dene.", null);
-                            break;
-                    }
+                    case CheckEmailExistingStatus.DoesNotExist:
+                    case CheckEmailExistingStatus.EmailSubscription:
+                    case CheckEmailExistingStatus.UserHasNoEmailVerification:
+                        return true;
+                    case CheckEmailExistingStatus.EmailExist:
+                        ShowErrorMessage("Bu e-posta adresiyle kayıtlı bir hesap var. Giriş yapabilirsin.", AppResources.Warning);
+                        break;
+                    case CheckEmailExistingStatus.Deactive:
+                        ShowErrorMessage("Bu e-posta adresine bağlı hesap aktif değil.", AppResources.Warning);
+                        break;
+                    case CheckEmailExistingStatus.AccountClosed:
+                        ShowErrorMessage("Bu e-posta adresine bağlı hesap " +
+                                         outModel.AccountClosedDate.ToString("dd.MM.yyyy") + " tarihinde kapatıldı.", AppResources.Warning);
+                        break;
+                    default:
+                        ShowErrorMessage("Bir sorun oluştu.Lütfen daha sonra tekrar dene.", null);
+                        break;
                 }
             }
 

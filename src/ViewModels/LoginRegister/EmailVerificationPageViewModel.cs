@@ -1,12 +1,9 @@
 using System;
-using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using ApplicantApp.Resources;
-using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.LoginRegister;
 using ApplicantApp.Services.ApiModels.Profile;
-using Newtonsoft.Json;
 
 namespace ApplicantApp.ViewModels.LoginRegister
 {
@@ -73,37 +70,22 @@ namespace ApplicantApp.ViewModels.LoginRegister
                     EmailVerificationCode = VerificationCode.Trim()
                 });
 
-            if (response.IsSuccessStatusCode)
+            var outModel = await this.Read<CheckApplicantEmailVerificationCodeResponseModel>(response);
+            if (outModel != null)
             {
-                string responseString = await response.Content.ReadAsStringAsync();
-                var outModel = await Task.Run(() =>
-                    JsonConvert.DeserializeObject<CheckApplicantEmailVerificationCodeResponseModel>(responseString));
-
-                if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Error ||
-                    !string.IsNullOrEmpty(outModel.BaseErrorMessage))
+                switch (outModel.EmailVerificationCodeResponse)
                 {
-                    ShowErrorMessage(outModel.BaseErrorMessage, null);
-                }
-                else if (outModel.ModelStateErrors != null)
-                {
-                    ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault(), null);
-                }
-                else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    switch (outModel.EmailVerificationCodeResponse)
-                    {
-                        case EmailVerificationCodeResponse.EmailVerificationCodeSucceed:
-                            return true;
-                        case EmailVerificationCodeResponse.EmailVerificationCodeExpired:
-                            ShowErrorMessage("Doğrulama kodunun süresi doldu. Yeni kod isteyebilirsin.", AppResources.Warning);
-                            break;
-                        case EmailVerificationCodeResponse.ApplicantHasNotFound:
-                            ShowErrorMessage(AppResources.ApplicantNotFoud, AppResources.Warning);
-                            break;
-                        default:
-                            ShowErrorMessage("Doğrulama kodu hatalı.", AppResources.Warning);
-                            break;
-                    }
+                    case EmailVerificationCodeResponse.EmailVerificationCodeSucceed:
+                        return true;
+                    case EmailVerificationCodeResponse.EmailVerificationCodeExpired:
+                        ShowErrorMessage("Doğrulama kodunun süresi doldu. Yeni kod isteyebilirsin.", AppResources.Warning);
+                        break;
+                    case EmailVerificationCodeResponse.ApplicantHasNotFound:
+                        ShowErrorMessage(AppResources.ApplicantNotFoud, AppResources.Warning);
+                        break;
+                    default:
+                        ShowErrorMessage("Doğrulama kodu hatalı.", AppResources.Warning);
+                        break;
                 }
             }
 
@@ -118,26 +100,11 @@ namespace ApplicantApp.ViewModels.LoginRegister
                     ApplicantId = ApplicantId
                 });
 
-            if (response.IsSuccessStatusCode)
+            var outModel = await this.Read<CreateNewEmailVerificationCodeResponseModel>(response);
+            if (outModel != null)
             {
-                string responseString = await response.Content.ReadAsStringAsync();
-                var outModel = await Task.Run(() =>
-                    JsonConvert.DeserializeObject<CreateNewEmailVerificationCodeResponseModel>(responseString));
-
-                if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Error ||
-                    !string.IsNullOrEmpty(outModel.BaseErrorMessage))
-                {
-                    ShowErrorMessage(outModel.BaseErrorMessage, null);
-                }
-                else if (outModel.ModelStateErrors != null)
-                {
-                    ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault(), null);
-                }
-                else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    ShowAlertMessage("Yeni doğrulama kodu e-posta adresine gönderildi.");
-                    return true;
-                }
+                ShowAlertMessage("Yeni doğrulama kodu e-posta adresine gönderildi.");
+                return true;
             }
 
             return false;

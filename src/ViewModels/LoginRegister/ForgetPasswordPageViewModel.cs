@@ -1,13 +1,10 @@
 using System;
-using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using ApplicantApp.Constants;
 using ApplicantApp.Helpers;
 using ApplicantApp.Resources;
-using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.Profile;
-using Newtonsoft.Json;
 
 namespace ApplicantApp.ViewModels.LoginRegister
 {
@@ -77,37 +74,22 @@ namespace ApplicantApp.ViewModels.LoginRegister
                     EmailVerificationCode = verificationCode
                 });
 
-            if (response.IsSuccessStatusCode)
+            var outModel = await this.Read<CreateNewApplicantPasswordResponseModel>(response);
+            if (outModel != null)
             {
-                string responseString = await response.Content.ReadAsStringAsync();
-                var outModel = await Task.Run(() =>
-                    JsonConvert.DeserializeObject<CreateNewApplicantPasswordResponseModel>(responseString));
-
-                if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Error ||
-                    !string.IsNullOrEmpty(outModel.BaseErrorMessage))
+                switch ((PasswordChangeResult)outModel.PasswordChangeResult)
                 {
-                    ShowErrorMessage(outModel.BaseErrorMessage, null);
-                }
-                else if (outModel.ModelStateErrors != null)
-                {
-                    ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault(), null);
-                }
-                else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    switch ((PasswordChangeResult)outModel.PasswordChangeResult)
-                    {
-                        case PasswordChangeResult.Success:
-                            return true;
-                        case PasswordChangeResult.HaveSamePasswordBefore:
-                            ShowErrorMessage("Yeni şifren daha önce kullandığın şifrelerden farklı olmalı.", AppResources.Warning);
-                            break;
-                        case PasswordChangeResult.NotInMinTime:
-                            ShowErrorMessage("Şifreni kısa süre önce değiştirdin. Lütfen daha sonra tekrar dene.", AppResources.Warning);
-                            break;
-                        default:
-                            ShowErrorMessage("Bir sorun oluştu.Lütfen daha sonra tekrar dene.", null);
-                            break;
-                    }
+                    case PasswordChangeResult.Success:
+                        return true;
+                    case PasswordChangeResult.HaveSamePasswordBefore:
+                        ShowErrorMessage("Yeni şifren daha önce kullandığın şifrelerden farklı olmalı.", AppResources.Warning);
+                        break;
+                    case PasswordChangeResult.NotInMinTime:
+                        ShowErrorMessage("Şifreni kısa süre önce değiştirdin. Lütfen daha sonra tekrar dene.", AppResources.Warning);
+                        break;
+                    default:
+                        ShowErrorMessage("Bir sorun oluştu.Lütfen daha sonra tekrar dene.", null);
+                        break;
                 }
             }
 

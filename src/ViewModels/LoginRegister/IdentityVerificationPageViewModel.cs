@@ -1,12 +1,9 @@
 using System;
-using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using ApplicantApp.Constants;
 using ApplicantApp.Helpers;
-using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.LoginRegister;
-using Newtonsoft.Json;
 
 namespace ApplicantApp.ViewModels.LoginRegister
 {
@@ -253,50 +250,35 @@ namespace ApplicantApp.ViewModels.LoginRegister
                 ConsentDeclaration = ConsentDeclaration
             });
 
-            if (response.IsSuccessStatusCode)
+            var outModel = await this.Read<CreateApplicantResponseModel>(response);
+            if (outModel != null)
             {
-                string responseString = await response.Content.ReadAsStringAsync();
-                var outModel = await Task.Run(() =>
-                    JsonConvert.DeserializeObject<CreateApplicantResponseModel>(responseString));
-
-                if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Error ||
-                    !string.IsNullOrEmpty(outModel.BaseErrorMessage))
+                switch (outModel.CreateApplicantResult)
                 {
-                    ShowErrorMessage(outModel.BaseErrorMessage, null);
-                }
-                else if (outModel.ModelStateErrors != null)
-                {
-                    ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault(), null);
-                }
-                else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    switch (outModel.CreateApplicantResult)
-                    {
-                        case CreateApplicantResults.Success:
-                            ApplicantId = outModel.ApplicantId;
-                            return true;
-                        case CreateApplicantResults.IdentityIsExist:
-                            ShowErrorMessage("Bu T.C. kimlik numarasıyla kayıtlı bir hesap var.", null);
-                            break;
-                        case CreateApplicantResults.MernisIncompatible:
-                            ShowErrorMessage("Kimlik bilgilerin doğrulanamadı. Lütfen bilgilerini kontrol et.", null);
-                            break;
-                        case CreateApplicantResults.MernisNameInCompatible:
-                            ShowErrorMessage("Adın kimlik bilgilerinle uyuşmuyor.", null);
-                            break;
-                        case CreateApplicantResults.MernisSurnameInCompatible:
-                            ShowErrorMessage("Soyadın kimlik bilgilerinle uyuşmuyor.", null);
-                            break;
-                        case CreateApplicantResults.ApplicantHasEmployeeRecord:
-                            ShowErrorMessage("Çalışan kaydın bulunduğu için aday hesabı oluşturulamıyor.", null);
-                            break;
-                        case CreateApplicantResults.AccountClosed:
-                            ShowErrorMessage("Bu bilgilere bağlı hesap kapatılmış.", null);
-                            break;
-                        default: // MernisHasNoResponse, MernisServiceReturnedError
-                            ShowErrorMessage("Kimlik doğrulanırken bir sorun oluştu. Lütfen daha sonra tekrar dene.", null);
-                            break;
-                    }
+                    case CreateApplicantResults.Success:
+                        ApplicantId = outModel.ApplicantId;
+                        return true;
+                    case CreateApplicantResults.IdentityIsExist:
+                        ShowErrorMessage("Bu T.C. kimlik numarasıyla kayıtlı bir hesap var.", null);
+                        break;
+                    case CreateApplicantResults.MernisIncompatible:
+                        ShowErrorMessage("Kimlik bilgilerin doğrulanamadı. Lütfen bilgilerini kontrol et.", null);
+                        break;
+                    case CreateApplicantResults.MernisNameInCompatible:
+                        ShowErrorMessage("Adın kimlik bilgilerinle uyuşmuyor.", null);
+                        break;
+                    case CreateApplicantResults.MernisSurnameInCompatible:
+                        ShowErrorMessage("Soyadın kimlik bilgilerinle uyuşmuyor.", null);
+                        break;
+                    case CreateApplicantResults.ApplicantHasEmployeeRecord:
+                        ShowErrorMessage("Çalışan kaydın bulunduğu için aday hesabı oluşturulamıyor.", null);
+                        break;
+                    case CreateApplicantResults.AccountClosed:
+                        ShowErrorMessage("Bu bilgilere bağlı hesap kapatılmış.", null);
+                        break;
+                    default: // MernisHasNoResponse, MernisServiceReturnedError
+                        ShowErrorMessage("Kimlik doğrulanırken bir sorun oluştu. Lütfen daha sonra tekrar dene.", null);
+                        break;
                 }
             }
 

@@ -1,7 +1,5 @@
-using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.Job;
 using ApplicantApp.ViewModels.Job;
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -96,24 +94,11 @@ namespace ApplicantApp.ViewModels.Master
                 SubWorkAreas = JobFilter.WorkAreas == null ? null : string.Join(",", JobFilter.WorkAreas.Select(z => z.Value))
             });
 
-            if (httpResponseMessage.IsSuccessStatusCode)
+            var jsonResponse = await this.Read<GetJobsBySearchResponseModel>(httpResponseMessage);
+            if (jsonResponse != null)
             {
-                var response = await httpResponseMessage.Content.ReadAsStringAsync();
-                var jsonResponse = await Task.Run(() => JsonConvert.DeserializeObject<GetJobsBySearchResponseModel>(response));
-
-                if (jsonResponse.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(jsonResponse.BaseErrorMessage))
-                {
-                    ShowErrorMessage(jsonResponse.BaseErrorMessage);
-                }
-                else if (jsonResponse.ModelStateErrors != null)
-                {
-                    ShowErrorMessage(jsonResponse.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
-                }
-                else if (jsonResponse.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    TotalRecordCount = jsonResponse.TotalRecordCount;
-                    return jsonResponse.Jobs;
-                }
+                TotalRecordCount = jsonResponse.TotalRecordCount;
+                return jsonResponse.Jobs;
             }
 
             return null;
@@ -131,24 +116,11 @@ namespace ApplicantApp.ViewModels.Master
                 IsProfessional = JobFilter.IsProfessional
             });
 
-            if (httpResponseMessage.IsSuccessStatusCode)
+            var jsonResponse = await this.Read<GetPrestigeJobResponseModel>(httpResponseMessage);
+            if (jsonResponse != null)
             {
-                var response = await httpResponseMessage.Content.ReadAsStringAsync();
-                var jsonResponse = await Task.Run(() => JsonConvert.DeserializeObject<GetPrestigeJobResponseModel>(response));
-
-                if (jsonResponse.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(jsonResponse.BaseErrorMessage))
-                {
-                    ShowErrorMessage(jsonResponse.BaseErrorMessage);
-                }
-                else if (jsonResponse.ModelStateErrors != null)
-                {
-                    ShowErrorMessage(jsonResponse.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
-                }
-                else if (jsonResponse.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    TotalPrestigeRecordCount = jsonResponse.PrestigeJobs.Count;
-                    return jsonResponse.PrestigeJobs;
-                }
+                TotalPrestigeRecordCount = jsonResponse.PrestigeJobs.Count;
+                return jsonResponse.PrestigeJobs;
             }
 
             return null;

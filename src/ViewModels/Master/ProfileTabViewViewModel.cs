@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.Profile;
-using Newtonsoft.Json;
 
 namespace ApplicantApp.ViewModels.Master
 {
@@ -56,20 +54,12 @@ namespace ApplicantApp.ViewModels.Master
         public async Task<bool> GetApplicantDashboardProfileInfo()
         {
             var response = await ApiManager.GetApplicantDashboardProfile();
-            if (response.IsSuccessStatusCode)
+            var result = await this.Read<GetApplicantDashboardProfileResponseModel>(response);
+            if (result != null)
             {
-                var json = await response.Content.ReadAsStringAsync();
-                var result = await Task.Run(() => JsonConvert.DeserializeObject<GetApplicantDashboardProfileResponseModel>(json));
-                if (result.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(result.BaseErrorMessage))
-                    ShowErrorMessage(result.BaseErrorMessage);
-                else if (result.ModelStateErrors != null)
-                    ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
-                else if (result.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    ApplicantDashboardProfileInfo = result;
-                    App.Firstname = result.FirstName;
-                    return true;
-                }
+                ApplicantDashboardProfileInfo = result;
+                App.Firstname = result.FirstName;
+                return true;
             }
 
             return false;
@@ -81,17 +71,9 @@ namespace ApplicantApp.ViewModels.Master
         public async Task<bool?> GetApplicantCVStatus()
         {
             var response = await ApiManager.GetApplicantCVStatus();
-            if (response.IsSuccessStatusCode)
-            {
-                var json = await response.Content.ReadAsStringAsync();
-                var result = await Task.Run(() => JsonConvert.DeserializeObject<GetApplicantCVStatusResponseModel>(json));
-                if (result.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(result.BaseErrorMessage))
-                    ShowErrorMessage(result.BaseErrorMessage);
-                else if (result.ModelStateErrors != null)
-                    ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
-                else if (result.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                    return result.IsActive;
-            }
+            var result = await this.Read<GetApplicantCVStatusResponseModel>(response);
+            if (result != null)
+                return result.IsActive;
 
             return null;
         }
@@ -99,19 +81,7 @@ namespace ApplicantApp.ViewModels.Master
         public async Task<bool> UpdateApplicantCVStatus(bool isActive)
         {
             var response = await ApiManager.UpdateApplicantCVStatus(new UpdateApplicantCVStatusRequestModel { IsActive = isActive });
-            if (response.IsSuccessStatusCode)
-            {
-                var json = await response.Content.ReadAsStringAsync();
-                var result = await Task.Run(() => JsonConvert.DeserializeObject<UpdateApplicantCVStatusResponseModel>(json));
-                if (result.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(result.BaseErrorMessage))
-                    ShowErrorMessage(result.BaseErrorMessage);
-                else if (result.ModelStateErrors != null)
-                    ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
-                else if (result.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                    return true;
-            }
-
-            return false;
+            return await this.Read<UpdateApplicantCVStatusResponseModel>(response) != null;
         }
     }
 }

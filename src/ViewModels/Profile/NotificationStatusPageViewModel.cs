@@ -1,9 +1,6 @@
-using System.Linq;
 using System.Threading.Tasks;
-using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.Profile;
 using ApplicantApp.Services.ApiModels.Profile.Settings;
-using Newtonsoft.Json;
 
 namespace ApplicantApp.ViewModels.Profile
 {
@@ -41,20 +38,12 @@ namespace ApplicantApp.ViewModels.Profile
         public async Task<bool> GetApplicantNotificationStatus()
         {
             var response = await ApiManager.GetApplicantNotificationStatus();
-            if (response.IsSuccessStatusCode)
+            var result = await this.Read<GetApplicantNotificationStatusResponseModel>(response);
+            if (result != null)
             {
-                var json = await response.Content.ReadAsStringAsync();
-                var result = await Task.Run(() => JsonConvert.DeserializeObject<GetApplicantNotificationStatusResponseModel>(json));
-                if (result.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(result.BaseErrorMessage))
-                    ShowErrorMessage(result.BaseErrorMessage);
-                else if (result.ModelStateErrors != null)
-                    ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
-                else if (result.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    SendMobileNotification = result.SendMobileNotification;
-                    SendEmailNotification = result.SendEmailNotification;
-                    return true;
-                }
+                SendMobileNotification = result.SendMobileNotification;
+                SendEmailNotification = result.SendEmailNotification;
+                return true;
             }
 
             return false;
@@ -69,19 +58,7 @@ namespace ApplicantApp.ViewModels.Profile
             {
                 SendNotification = SendMobileNotification
             });
-            if (response.IsSuccessStatusCode)
-            {
-                var json = await response.Content.ReadAsStringAsync();
-                var result = await Task.Run(() => JsonConvert.DeserializeObject<ChangeApplicantMobileNotificationStatusResponseModel>(json));
-                if (result.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(result.BaseErrorMessage))
-                    ShowErrorMessage(result.BaseErrorMessage);
-                else if (result.ModelStateErrors != null)
-                    ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
-                else if (result.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                    return true;
-            }
-
-            return false;
+            return await this.Read<ChangeApplicantMobileNotificationStatusResponseModel>(response) != null;
         }
 
         /// <summary>
@@ -93,19 +70,7 @@ namespace ApplicantApp.ViewModels.Profile
             {
                 SendEmail = SendEmailNotification
             });
-            if (response.IsSuccessStatusCode)
-            {
-                var json = await response.Content.ReadAsStringAsync();
-                var result = await Task.Run(() => JsonConvert.DeserializeObject<ChangeApplicantEmailNotificationStatusResponseModel>(json));
-                if (result.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(result.BaseErrorMessage))
-                    ShowErrorMessage(result.BaseErrorMessage);
-                else if (result.ModelStateErrors != null)
-                    ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
-                else if (result.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                    return true;
-            }
-
-            return false;
+            return await this.Read<ChangeApplicantEmailNotificationStatusResponseModel>(response) != null;
         }
     }
 }

@@ -1,11 +1,8 @@
 using System;
-using System.Linq;
 using System.Threading.Tasks;
 using ApplicantApp.Constants;
 using ApplicantApp.Resources;
-using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.Profile.Settings;
-using Newtonsoft.Json;
 
 namespace ApplicantApp.ViewModels.Profile
 {
@@ -70,39 +67,26 @@ namespace ApplicantApp.ViewModels.Profile
                 ConfirmNewPassword = ConfirmPassword
             });
 
-            if (response.IsSuccessStatusCode)
+            var outModel = await this.Read<ChangeApplicantPasswordResponseModel>(response);
+            if (outModel != null)
             {
-                var json = await response.Content.ReadAsStringAsync();
-                var outModel = await Task.Run(() => JsonConvert.DeserializeObject<ChangeApplicantPasswordResponseModel>(json));
-
-                if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(outModel.BaseErrorMessage))
+                switch ((PasswordChangeResult)outModel.PasswordChangeResult)
                 {
-                    ShowErrorMessage(outModel.BaseErrorMessage);
-                }
-                else if (outModel.ModelStateErrors != null)
-                {
-                    ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
-                }
-                else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    switch ((PasswordChangeResult)outModel.PasswordChangeResult)
-                    {
-                        case PasswordChangeResult.Success:
-                            ShowAlertMessage(AppResources.SuccessfulyPasswordChanged);
-                            return true;
-                        case PasswordChangeResult.OldPasswordIsWrong:
-                            ShowErrorMessage("Mevcut şifreni yanlış girdin.", AppResources.Warning);
-                            break;
-                        case PasswordChangeResult.HaveSamePasswordBefore:
-                            ShowErrorMessage("Yeni şifren daha önce kullandığın şifrelerden farklı olmalı.", AppResources.Warning);
-                            break;
-                        case PasswordChangeResult.NotInMinTime:
-                            ShowErrorMessage("Şifreni kısa süre önce değiştirdin. Lütfen daha sonra tekrar dene.", AppResources.Warning);
-                            break;
-                        default:
-                            ShowErrorMessage("Bir sorun oluştu.Lütfen daha sonra tekrar dene.");
-                            break;
-                    }
+                    case PasswordChangeResult.Success:
+                        ShowAlertMessage(AppResources.SuccessfulyPasswordChanged);
+                        return true;
+                    case PasswordChangeResult.OldPasswordIsWrong:
+                        ShowErrorMessage("Mevcut şifreni yanlış girdin.", AppResources.Warning);
+                        break;
+                    case PasswordChangeResult.HaveSamePasswordBefore:
+                        ShowErrorMessage("Yeni şifren daha önce kullandığın şifrelerden farklı olmalı.", AppResources.Warning);
+                        break;
+                    case PasswordChangeResult.NotInMinTime:
+                        ShowErrorMessage("Şifreni kısa süre önce değiştirdin. Lütfen daha sonra tekrar dene.", AppResources.Warning);
+                        break;
+                    default:
+                        ShowErrorMessage("Bir sorun oluştu.Lütfen daha sonra tekrar dene.");
+                        break;
                 }
             }
 

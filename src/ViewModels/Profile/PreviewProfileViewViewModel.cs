@@ -1,8 +1,5 @@
-using System.Linq;
 using System.Threading.Tasks;
-using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.Profile.Preview;
-using Newtonsoft.Json;
 
 namespace ApplicantApp.ViewModels.Profile
 {
@@ -27,19 +24,11 @@ namespace ApplicantApp.ViewModels.Profile
         public async Task<bool> GetApplicantProfilePreview()
         {
             var response = await ApiManager.GetApplicantProfilePreview();
-            if (response.IsSuccessStatusCode)
+            var result = await this.Read<GetApplicantProfilePreviewResponseModel>(response);
+            if (result != null)
             {
-                var json = await response.Content.ReadAsStringAsync();
-                var result = await Task.Run(() => JsonConvert.DeserializeObject<GetApplicantProfilePreviewResponseModel>(json));
-                if (result.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(result.BaseErrorMessage))
-                    ShowErrorMessage(result.BaseErrorMessage);
-                else if (result.ModelStateErrors != null)
-                    ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
-                else if (result.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    ApplicantProfile = result;
-                    return true;
-                }
+                ApplicantProfile = result;
+                return true;
             }
 
             return false;

@@ -1,8 +1,5 @@
-using System.Linq;
 using System.Threading.Tasks;
-using ApplicantApp.Services.ApiModels;
 using ApplicantApp.Services.ApiModels.Profile;
-using Newtonsoft.Json;
 using Xamarin.Forms;
 
 namespace ApplicantApp.ViewModels.Profile
@@ -47,19 +44,11 @@ namespace ApplicantApp.ViewModels.Profile
         public async Task<bool> GetApplicantProfilePreview()
         {
             var response = await ApiManager.GetApplicantDeficiencyInfo();
-            if (response.IsSuccessStatusCode)
+            var result = await this.Read<GetApplicantDeficiencyInfoResponseModel>(response);
+            if (result != null)
             {
-                var json = await response.Content.ReadAsStringAsync();
-                var result = await Task.Run(() => JsonConvert.DeserializeObject<GetApplicantDeficiencyInfoResponseModel>(json));
-                if (result.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(result.BaseErrorMessage))
-                    ShowErrorMessage(result.BaseErrorMessage);
-                else if (result.ModelStateErrors != null)
-                    ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
-                else if (result.BaseResponseModelStatus == BaseResponseModelStatus.Success)
-                {
-                    ApplicantDeficiencyInfo = result;
-                    return true;
-                }
+                ApplicantDeficiencyInfo = result;
+                return true;
             }
 
             return false;
