@@ -161,7 +161,7 @@ namespace ApplicantApp
                     {
                         App.AccessToken = null;
                         await App.Database.ClearCache();
-                        System.Threading.Thread.CurrentThread.Abort();
+                        System.Diagnostics.Process.GetCurrentProcess().Kill();
                     }
                 });
             }
