@@ -175,7 +175,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
                         {
                             img_IsWelvetoEmployee.Source = SvgImageSource.FromFile("ic_checkbox_red.svg");
                         }
-                        _viewModel.IsSpouseWelvetoEmployee = !_viewModel.IsSpouseWelvetoEmployee;
+                        _viewModel.IsSpouseWelvetoEmployee = _viewModel.IsSpouseWelvetoEmployee != true;
                     };
                 stack_IsWelvetoEmployee.GestureRecognizers.Add(tpc_IsWelvetoEmployee);
                 
