@@ -76,6 +76,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
         {
             // Stages are drawn in list order, one block per stage. A stage whose status is none of
             // the three known values is skipped.
+            stack_Container.Children.Clear();
             foreach (var stage in _viewModel.Stages)
             {
                 if (stage.Status == ProcessStatus.Passed)
