@@ -24,9 +24,8 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
         }
 
         /// <summary>
-        /// Each call appends rows again: the experience, education and language stacks are never
-        /// cleared, so a second appearance lists every entry twice. The qualification flex is
-        /// cleared before refilling.
+        /// Each call rebuilds the rows: the experience, education and language stacks and the
+        /// qualification flex are cleared before refilling.
         /// </summary>
         public void OnAppearing()
         {
@@ -71,6 +70,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
         {
             // A null or empty list leaves the section header with no rows; the ?. with == true
             // covers both cases.
+            stack_Experiences.Children.Clear();
             if (!(_viewModel.ApplicantProfile.ApplicantWorkExperiences?.Any() == true)) return;
 
             foreach (var item in _viewModel.ApplicantProfile.ApplicantWorkExperiences)
@@ -132,6 +132,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
         #region Egitim
         private void FillEducationInfoList()
         {
+            stack_Educations.Children.Clear();
             if (!(_viewModel.ApplicantProfile.ApplicantEducationInfos?.Any() == true)) return;
 
             foreach (var item in _viewModel.ApplicantProfile.ApplicantEducationInfos)
@@ -184,6 +185,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
         #region ApplicantLanguages
         private void FillApplicantLanguageInfoList()
         {
+            stack_ForeignLanguages.Children.Clear();
             if (!(_viewModel.ApplicantProfile.ApplicantLanguages?.Any() == true)) return;
 
             foreach (var item in _viewModel.ApplicantProfile.ApplicantLanguages)
