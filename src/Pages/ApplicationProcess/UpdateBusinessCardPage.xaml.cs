@@ -218,12 +218,13 @@ namespace ApplicantApp.Pages.ApplicationProcess
 
             if (_viewModel.UsePhoneOnBusinessCard)
             {
-                // A missing country code shows an error but does not set isRequired.
+                // A missing country code shows an error and sets isRequired.
                 if (!_viewModel.SelectedCountryCode.HasValue)
                 {
                     picker_CountryCode.PickerIsNotValid = true;
                     lbl_CellPhoneError.Text = "Bu alanı doldurmalısın";
                     lbl_CellPhoneError.IsVisible = true;
+                    isRequired = true;
                 }
                 else
                 {
@@ -233,8 +234,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
                 }
 
                 // The phone check runs after the country check and shares lbl_CellPhoneError. A
-                // filled number therefore hides the country error message, while the picker keeps
-                // its invalid state.
+                // filled number clears that label only when a country code is selected.
                 if (string.IsNullOrEmpty(_viewModel.MobilePhone))
                 {
                     frame_MobilePhone.BorderColor = Statics.WelvetoRed;
@@ -245,8 +245,11 @@ namespace ApplicantApp.Pages.ApplicationProcess
                 else
                 {
                     frame_MobilePhone.BorderColor = Color.Transparent;
-                    lbl_CellPhoneError.Text = string.Empty;
-                    lbl_CellPhoneError.IsVisible = false;
+                    if (_viewModel.SelectedCountryCode.HasValue)
+                    {
+                        lbl_CellPhoneError.Text = string.Empty;
+                        lbl_CellPhoneError.IsVisible = false;
+                    }
                 }
             }
 
