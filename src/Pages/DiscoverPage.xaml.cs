@@ -37,6 +37,8 @@ namespace ApplicantApp.Pages
                 if (!_viewModel.IsBusy)
                 {
                     UserDialogs.Instance.ShowLoading();
+                    try
+                    {
 
                     string url = await _viewModel.GetConfigurationVariable("WEBURL");
 
@@ -118,9 +120,16 @@ namespace ApplicantApp.Pages
                         this.GotoBlog.GestureRecognizers.Add(gr);
                     }
 
-                    // Only reached if no awaited call above throws; otherwise the loading dialog
-                    // stays on screen.
-                    UserDialogs.Instance.HideLoading();
+                    }
+                    catch (Exception ex)
+                    {
+                        System.Diagnostics.Debug.WriteLine(ex);
+                    }
+                    finally
+                    {
+                        // Runs whether or not an awaited call above throws.
+                        UserDialogs.Instance.HideLoading();
+                    }
                 }
             });
 
