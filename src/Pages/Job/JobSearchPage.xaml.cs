@@ -303,15 +303,15 @@ namespace ApplicantApp.Pages.Job
                 }
             }
 
-            // The city label is filled from the matching picker item. This lookup expects CityId
-            // to exist in Cities.
+            // The city label is filled from the matching picker item. If CityId is not in Cities,
+            // the label keeps its current text.
             if (CityId != null)
             {
                 // A city already chosen in the view model is kept, but the picker and label still
                 // show CityId.
                 _viewModel.SelectedCity = _viewModel.SelectedCity != null ? _viewModel.SelectedCity : CityId;
                 picker_City.SelectedItem = _viewModel.Cities.FirstOrDefault(z => (z as PickerItemModel<Guid>).Value.Equals(CityId));
-                lbl_CityText.Text = _viewModel.Cities.FirstOrDefault(z => (z as PickerItemModel<Guid>).Value.Equals(CityId)).Text;
+                lbl_CityText.Text = _viewModel.Cities.FirstOrDefault(z => (z as PickerItemModel<Guid>).Value.Equals(CityId))?.Text ?? lbl_CityText.Text;
             }
 
             // A null WorkAreas leaves the view model's selection as it is. An empty list replaces
