@@ -374,9 +374,8 @@ namespace ApplicantApp.Pages.Job
             template_ResponsibleEmployee.ResponsiblePosition = jobDetail.JobADResponsiblePosition;
             if (!string.IsNullOrEmpty(jobDetail.JobADResponsibleProfilePhoto))
             {
-                // The profile photo arrives as base64 and is wrapped in a data URI with a PNG
-                // type.
-                template_ResponsibleEmployee.ResponsibleEmployeeImage = ImageSource.FromUri(new Uri($"data:image/png;base64,{jobDetail.JobADResponsibleProfilePhoto}"));
+                // The profile photo arrives as base64 and is decoded into an image stream.
+                template_ResponsibleEmployee.ResponsibleEmployeeImage = ImageSource.FromStream(() => new System.IO.MemoryStream(jobDetail.JobADResponsibleProfilePhoto.FromBase64String()));
             }
             else
             {
