@@ -69,6 +69,15 @@ namespace ApplicantApp.Tests
         }
 
         [Fact]
+        public void AGroupTickedBeforeAKeywordSearchStaysTicked()
+        {
+            OpenJobs();
+            Run("tap stack_Filter", "tap frame_WorkArea", "tap lbl_WorkAreaGroup#2", "type entry_Keyword risk");
+
+            Assert.Contains("lbl_SelectedWorkArea Label \"Muhasebe, Risk Yönetimi\"", Run("type entry_Keyword ", "tap stack_Save"));
+        }
+
+        [Fact]
         public void NoWorkAreaTickedMeansAllWorkAreas()
         {
             OpenJobs();

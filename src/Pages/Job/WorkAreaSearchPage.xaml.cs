@@ -412,6 +412,14 @@ namespace ApplicantApp.Pages.Job
                             }
 
                             ((sender as StackLayout).Children[0] as SvgCachedImage).Opacity = 1;
+
+                            // Keeps SelectedItems in step with the children ticked or unticked by the header.
+                            var groupChildren = _viewModel.WorkAreas.Where(z => !z.IsParent && z.Parent == item.Id).ToList();
+                            SelectedItems = SelectedItems.Where(x => !groupChildren.Any(c => c.Id == x.Value)).ToList();
+                            if (item.IsSelected)
+                            {
+                                SelectedItems.AddRange(groupChildren.Select(c => new LookupItemModel { DisplayText = c.Name, Value = c.Id, Text = c.Name }));
+                            }
                         };
                         stackHeaderRowBoxView.GestureRecognizers.Add(boxViewTapGestureRecognizer);
                     }
