@@ -179,10 +179,10 @@ namespace ApplicantApp.Pages.LoginRegister
 
         async Task BuildUI()
         {
-            // The work runs inside Task.Run, so the view model setters and handler attachment
-            // happen off the UI thread; any property-change updates they cause reach bound
+            // The work runs on the main thread, so the view model setters and handler attachment
+            // happen on the UI thread; any property-change updates they cause reach bound
             // controls from there.
-            await Task.Run(() =>
+            await Device.InvokeOnMainThreadAsync(() =>
             {
 
                 // Each value is copied from the page properties only while the view model's value
