@@ -80,6 +80,19 @@ namespace ApplicantApp.Tests
         }
 
         [Fact]
+        public void LinkedinWithTheServerDownStaysOnItsPage()
+        {
+            Phone.Start();
+            Run("tap lbl_Register", "tap grid_CreateProfileWithLinkedin");
+            string url = Server.Urls.First();
+            Server.StopAsync().Wait();
+            string screen = Phone.Run("navigate webview_LoginRegister " + url + "/api/v1/Applicant/Linkedin?code=deniz-kaya&state=x");
+
+            Assert.StartsWith("LoginOrRegisterWithLinkedinPage", screen);
+            Assert.DoesNotContain(Printed(), line => line.StartsWith("[error]"));
+        }
+
+        [Fact]
         public void LinkedinKnownPersonOpensTheTabs()
         {
             Assert.Contains("[tabs]", LinkedinRedirect("ayse-yilmaz"));

@@ -106,7 +106,16 @@ namespace ApplicantApp.Pages.LoginRegister
                         UserDialogs.Instance.ShowLoading();
                         // The callback URL already holds a query string from LinkedIn's redirect,
                         // so the flag is appended with "&", not "?".
-                        var result = await client.GetAsync(e.Url + "&callLinkedIn=1");
+                        HttpResponseMessage result;
+                        try
+                        {
+                            result = await client.GetAsync(e.Url + "&callLinkedIn=1");
+                        }
+                        catch (Exception)
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            return;
+                        }
                         UserDialogs.Instance.HideLoading();
 
                         // On a non-success status the handler does nothing more. The loading
