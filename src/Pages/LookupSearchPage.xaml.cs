@@ -536,7 +536,26 @@ namespace ApplicantApp.Pages
             // rows in LookupsDatas.
             if (!IsBusyPage)
             {
-                LookupDataModel lookupData = await LookupService.GetLookupDatas(0, PageSize, Keyword);
+                IsBusyPage = true;
+                string requestedKeyword = Keyword;
+                LookupDataModel lookupData;
+                try
+                {
+                    lookupData = await LookupService.GetLookupDatas(0, PageSize, requestedKeyword);
+                }
+                finally
+                {
+                    IsBusyPage = false;
+                }
+
+                // A newer keyword arrived while this request was pending, so its rows are dropped
+                // and the latest keyword is searched instead.
+                if (!string.Equals(requestedKeyword, Keyword, StringComparison.Ordinal))
+                {
+                    await DownloadLookupData();
+                    return;
+                }
+
                 TotalLookupDataCount = lookupData.TotalCount;
                 // The free-text "Yeni Ekle" option is never offered for skills, even when
                 // OnlyTextSupport is set.
