@@ -69,6 +69,15 @@ namespace ApplicantApp.Tests
         }
 
         [Fact]
+        public void ASurveyMessageShowsAllItsTextAroundEachSurveyWord()
+        {
+            Interview.Messages.Single(m => m.Text.Contains("anketi")).Text = "Anketi doldurur musun? Anket beş dakika sürer.";
+            OpenMessages();
+
+            Assert.Contains("lbl_Message Label \"Anketi doldurur musun? Anket beş dakika sürer.\"", Phone.Run("tap lbl_HRFullName#1"));
+        }
+
+        [Fact]
         public void ASentMessageShowsAsTheApplicantsAndTheServerHoldsItButAnEmptyOneIsNotSent()
         {
             OpenMessages();

@@ -20,17 +20,17 @@ namespace ApplicantApp.Pages.Message.Partials
             // either case of the word triggers highlighting.
             if (isReleatedSurvey && (messageText.Contains("anket") || messageText.Contains("Anket")))
             {
-                messageText = messageText.Replace("Anket", "|").Replace("anket", "|");
-
-                // Any '|' already in the text also splits; only the first and last pieces are
-                // shown, around one highlighted word.
-                string[] parts = messageText.Split('|');
+                // Every piece is shown, with one highlighted word between each pair of pieces.
+                string[] parts = messageText.Split(new[] { "Anket", "anket" }, StringSplitOptions.None);
 
                 var formattedMessage = new FormattedString();
-                formattedMessage.Spans.Add(new Span { Text = parts.First(), TextColor = Color.FromHex("#99000000") });
-                // Always shown capitalised, whatever case the original had.
-                formattedMessage.Spans.Add(new Span { Text = "Anket", TextColor = Color.FromHex("#ee3124")});
-                formattedMessage.Spans.Add(new Span { Text = parts.Last(), TextColor = Color.FromHex("#99000000") });
+                for (int i = 0; i < parts.Length; i++)
+                {
+                    // Always shown capitalised, whatever case the original had.
+                    if (i > 0)
+                        formattedMessage.Spans.Add(new Span { Text = "Anket", TextColor = Color.FromHex("#ee3124")});
+                    formattedMessage.Spans.Add(new Span { Text = parts[i], TextColor = Color.FromHex("#99000000") });
+                }
 
                 this.lbl_Message.FormattedText = formattedMessage;
             }
