@@ -389,6 +389,8 @@ namespace ApplicantApp.Pages.Profile
             lbl_EndDateError.IsVisible = false;
             picker_EndMonth.ItemText = AppResources.Month;
             picker_EndYear.ItemText = AppResources.Year;
+            _viewModel.SelectedEndDateMonth = null;
+            _viewModel.SelectedEndDateYear = null;
             // The month and year lists are set to null here, so anything that reads EndDateMonths
             // or EndDateYears afterwards must fill them again first.
             _viewModel.EndDateMonths = null;
