@@ -97,9 +97,9 @@ namespace ApplicantApp.Pages.Profile
                     tapGestureRecognizerlink.Tapped += async (s, e) => 
                     {
                         // Double quotes are stripped from the stored URL before it is parsed. A
-                        // value that is still not an absolute URI makes the Uri constructor throw
-                        // inside the tap handler.
-                        Device.OpenUri(new Uri(survey.QuestionUrl.Replace("\"", "")));
+                        // value that is still not an absolute URI is not opened.
+                        if (Uri.TryCreate(survey.QuestionUrl.Replace("\"", ""), UriKind.Absolute, out Uri questionUri))
+                            Device.OpenUri(questionUri);
                     };
                     link.GestureRecognizers.Add(tapGestureRecognizerlink);
 
@@ -401,10 +401,10 @@ namespace ApplicantApp.Pages.Profile
                         BackgroundColor = Color.Transparent
                     };
 
-                    // The text is stored only when the editor loses focus. Typing and then tapping
-                    // Save without leaving the field may store nothing. The required check treats
+                    // The text is stored on every change, so tapping Save without leaving the
+                    // field keeps it. The required check treats
                     // text that is only whitespace as empty.
-                    noteEditor.Unfocused += (s, e) =>
+                    noteEditor.TextChanged += (s, e) =>
                     {
                         string content = (s as Editor).Text;
 
@@ -460,13 +460,13 @@ namespace ApplicantApp.Pages.Profile
 
                         if (!string.IsNullOrEmpty(value))
                         {
-                            // Convert uses the current culture. Text it cannot parse, or a whole
-                            // number above Int32 range, throws here inside the Unfocused handler.
-                            if (survey.AnswerType == (int)AnswerTypeEnum.Currency)
-                                valueCurrency = Convert.ToDecimal(value);
+                            // Parsing uses the current culture. Text it cannot parse, or a whole
+                            // number above Int32 range, leaves the value null.
+                            if (survey.AnswerType == (int)AnswerTypeEnum.Currency && decimal.TryParse(value, out decimal parsedCurrency))
+                                valueCurrency = parsedCurrency;
 
-                            if (survey.AnswerType == (int)AnswerTypeEnum.WholeNumber)
-                                valueWholeNumber = Convert.ToInt32(value);
+                            if (survey.AnswerType == (int)AnswerTypeEnum.WholeNumber && int.TryParse(value, out int parsedWholeNumber))
+                                valueWholeNumber = parsedWholeNumber;
                         }
 
                         // Empty text stores null, which clears an earlier value. A null value
