@@ -29,8 +29,8 @@ namespace ApplicantApp.Pages.Profile
             {
                 IsPagePopuped = false;
                 // lbl_MessageCenter works as a one-shot flag: it starts at "1" and is set to "0"
-                // on the first certification message, so every later certification message is
-                // ignored for the life of this view.
+                // on the first certification message, so later certification messages are
+                // ignored until the certification picker is opened again.
                 if (lbl_MessageCenter.Text == "0") return;
                 lbl_MessageCenter.Text = "0";
                 _viewModel.AvailableCertificationLookupItems = selection;
@@ -186,6 +186,7 @@ namespace ApplicantApp.Pages.Profile
                 if (!IsPagePopuped)
                 {
                     IsPagePopuped = true;
+                    lbl_MessageCenter.Text = "1";
                     Navigation.PushModalAsync(new LookupSearchPage
                     {
                         AvailableLookupItems = _viewModel.AvailableCertificationLookupItems != null ? _viewModel.AvailableCertificationLookupItems : new List<LookupItemModel>(),
@@ -276,8 +277,8 @@ namespace ApplicantApp.Pages.Profile
 
         void FillApplicantLanguageInfoList()
         {
-            // Language rows are only appended, never cleared, so each call adds the whole list
-            // again under any rows already shown.
+            // Rows already shown are cleared first, so each call shows the whole list once.
+            stack_ForeignLanguages.Children.Clear();
             if (!_viewModel.ApplicantLanguageInfos.ApplicantLanguageInfos.Any()) return;
             foreach (var item in _viewModel.ApplicantLanguageInfos.ApplicantLanguageInfos)
                 stack_ForeignLanguages.Children.Add(GenerateApplicantLanguageListViewItem(item));
@@ -354,12 +355,12 @@ namespace ApplicantApp.Pages.Profile
 
         void FillApplicantQualifications()
         {
-            // When both lists are empty the container is not cleared, so tags removed earlier stay
-            // on screen.
+            // The container is cleared first, so tags removed earlier disappear even when both
+            // lists are empty.
+            flex_SelectedQualificationsItems.Children.Clear();
             if (!_viewModel.ApplicantQualifications.ApplicantQualifications.Any() &&
                 !_viewModel.ApplicantQualifications.ApplicantOtherQualifications.Any())
                 return;
-            flex_SelectedQualificationsItems.Children.Clear();
             foreach (var item in _viewModel.ApplicantQualifications.ApplicantQualifications)
                 flex_SelectedQualificationsItems.Children.Add(GenerateApplicantQualificationsViewItem(item));
 
