@@ -71,8 +71,8 @@ namespace ApplicantApp.Pages.Profile
                     {
                         if (await _viewModel.Run(_viewModel.GetApplicantEducationInfos()))
                         {
-                            // Cards are only appended, never cleared first, so each successful
-                            // load adds the full list again beneath the existing cards.
+                            // Existing cards are cleared first, so each successful load replaces
+                            // the list with the current entries.
                             FillEducationInfoList();
                             // The add button stays hidden until a load succeeds, so a failed or
                             // skipped load leaves it invisible.
@@ -88,6 +88,7 @@ namespace ApplicantApp.Pages.Profile
 
         private void FillEducationInfoList()
         {
+            stack_Educations.Children.Clear();
             // With no entries nothing is added, and the add button below is still shown.
             if (_viewModel.ApplicantEducations.ApplicantEducationInfos.Any() == false)
             {
