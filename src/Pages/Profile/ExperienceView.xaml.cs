@@ -112,9 +112,8 @@ namespace ApplicantApp.Pages.Profile
                 {
                     if (!_viewModel.IsBusy)
                     {
-                        // FillWorkExperienceList only appends to stack_Experiences and never
-                        // clears it, so each successful load adds the entries again after the
-                        // existing ones.
+                        // FillWorkExperienceList clears stack_Experiences before adding the
+                        // loaded entries, so each successful load replaces the existing ones.
                         if (await _viewModel.Run(_viewModel.GetApplicantWorkExperiences()))
                             FillWorkExperienceList();
 
@@ -135,6 +134,8 @@ namespace ApplicantApp.Pages.Profile
 
         void FillWorkExperienceList()
         {
+            stack_Experiences.Children.Clear();
+
             if (!_viewModel.ApplicantWorkExperiences.ApplicantWorkExperiences.Any())
                 return;
 
