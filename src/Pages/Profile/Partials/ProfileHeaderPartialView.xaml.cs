@@ -38,6 +38,7 @@ namespace ApplicantApp.Pages.Profile.Partials
                 // On a failed fetch the bar and illustration keep their current state, which at
                 // first is the XAML default of an empty-CV image.
                 if (result)
+                    Device.BeginInvokeOnMainThread(() =>
                 {
                     // Ratios outside 0 to 100 are clamped, so neither column gets a negative star
                     // width.
@@ -84,7 +85,7 @@ namespace ApplicantApp.Pages.Profile.Partials
                     {
                         cimg_Illustration.Source = SvgImageSource.FromFile("cv_illustration_100.svg");
                     }
-                }
+                });
             });
             
             // A tab value not listed here leaves the labels unchanged.
