@@ -109,8 +109,8 @@ namespace ApplicantApp.Pages.Profile
             {
                 await BuildUI();
                 // IsLoaded is set right after BuildUI returns, which happens before the posted
-                // loading runs; a failed load still leaves IsLoaded true, so later appearances do
-                // not retry.
+                // loading runs; a failed load sets IsLoaded back to false, so a later appearance
+                // retries.
                 _viewModel.IsLoaded = true;
             }
         }
@@ -224,6 +224,10 @@ namespace ApplicantApp.Pages.Profile
                             }
                             #endregion
                         }
+                    }
+                    else
+                    {
+                        _viewModel.IsLoaded = false;
                     }
                 });
             });
