@@ -155,6 +155,7 @@ namespace ApplicantApp.Pages.Profile
                             //If job doesn't have survey, user will be redirect to next applications process
                             if (await _viewModel.Run(_viewModel.Apply(JobId)))
                             {
+                                UnsubscribeMessages();
                                 // A successful apply replaces the whole root page, dropping this
                                 // modal and its navigation stack, and opens the applications tab.
                                 Application.Current.MainPage = new MasterTabbedPage(MasterTabOptions.Applications);
@@ -263,6 +264,7 @@ namespace ApplicantApp.Pages.Profile
                 // The modal pop is not awaited, so the timeline message is sent while the page is
                 // still closing. The message is sent only when this page was opened from the
                 // application process.
+                UnsubscribeMessages();
                 Navigation.PopModalAsync();
                 if (FromApplicationProcess)
                 {
@@ -290,6 +292,12 @@ namespace ApplicantApp.Pages.Profile
         private void BuildUI()
         {
             LoadTab();
+        }
+
+        private void UnsubscribeMessages()
+        {
+            MessagingCenter.Unsubscribe<PreviewProfileView, CurrentProfileTabs>(this, "ChangeTap");
+            MessagingCenter.Unsubscribe<LookupSearchPage, List<LookupItemModel>>(this, "ApplicationJobQualificationsMessageCenter");
         }
 
         private void ChangeTap(CurrentProfileTabs currentProfileTab)
