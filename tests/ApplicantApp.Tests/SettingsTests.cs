@@ -45,6 +45,15 @@ namespace ApplicantApp.Tests
         }
 
         [Fact]
+        public void ASwitchTheServerDoesNotTakeTurnsBack()
+        {
+            OpenSettings();
+            Server.StopAsync().Wait();
+
+            Assert.Contains("frame_SendMobileNotification Frame at end", Phone.Run("tap stack_SendMobileNotification"));
+        }
+
+        [Fact]
         public void PasswordChangeShowsTheWelcomePageAndOnlyTheNewPasswordSignsIn()
         {
             OpenSettings();

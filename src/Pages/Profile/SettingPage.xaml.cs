@@ -56,9 +56,12 @@ namespace ApplicantApp.Pages.Profile
             TapGestureRecognizer SendMobileNotificationChangeStatusTapGesture = new TapGestureRecognizer();
             SendMobileNotificationChangeStatusTapGesture.Tapped += async (s, e) =>
             {
+                // The IsBusy check stops a second request while one is running, including the
+                // status load in BuildUI.
+                if (_viewModel.IsBusy)
+                    return;
                 // The switch flips locally before the server call, so the UI shows the new state
-                // at once. If the view model is busy, the change is not sent and only the local
-                // value and visuals differ from the server.
+                // at once. If the server call fails, the local value and visuals are restored.
                 _viewModel.SendMobileNotification = !_viewModel.SendMobileNotification;
                 if (_viewModel.SendMobileNotification)
                 {
@@ -70,16 +73,20 @@ namespace ApplicantApp.Pages.Profile
                     stack_SendMobileNotification.BackgroundColor = Statics.WelvetoGray;
                     frame_SendMobileNotification.HorizontalOptions = LayoutOptions.Start;
                 }
-                // The IsBusy check stops a second request while one is running, including the
-                // status load in BuildUI.
-                if (!_viewModel.IsBusy)
-                    await _viewModel.Run(_viewModel.ChangeApplicantMobileNotificationStatus());
+                if (!await _viewModel.Run(_viewModel.ChangeApplicantMobileNotificationStatus()))
+                {
+                    _viewModel.SendMobileNotification = !_viewModel.SendMobileNotification;
+                    stack_SendMobileNotification.BackgroundColor = _viewModel.SendMobileNotification ? Statics.WelvetoRed : Statics.WelvetoGray;
+                    frame_SendMobileNotification.HorizontalOptions = _viewModel.SendMobileNotification ? LayoutOptions.End : LayoutOptions.Start;
+                }
             };
             stack_SendMobileNotification.GestureRecognizers.Add(SendMobileNotificationChangeStatusTapGesture);
 
             TapGestureRecognizer SendEmailNotificationChangeStatusTapGesture = new TapGestureRecognizer();
             SendEmailNotificationChangeStatusTapGesture.Tapped += async (s, e) =>
             {
+                if (_viewModel.IsBusy)
+                    return;
                 _viewModel.SendEmailNotification = !_viewModel.SendEmailNotification;
                 if (_viewModel.SendEmailNotification)
                 {
@@ -91,8 +98,12 @@ namespace ApplicantApp.Pages.Profile
                     stack_SendEmailNotification.BackgroundColor = Statics.WelvetoGray;
                     frame_SendEmailNotification.HorizontalOptions = LayoutOptions.Start;
                 }
-                if (!_viewModel.IsBusy)
-                    await _viewModel.Run(_viewModel.ChangeApplicantEmailNotificationStatus());
+                if (!await _viewModel.Run(_viewModel.ChangeApplicantEmailNotificationStatus()))
+                {
+                    _viewModel.SendEmailNotification = !_viewModel.SendEmailNotification;
+                    stack_SendEmailNotification.BackgroundColor = _viewModel.SendEmailNotification ? Statics.WelvetoRed : Statics.WelvetoGray;
+                    frame_SendEmailNotification.HorizontalOptions = _viewModel.SendEmailNotification ? LayoutOptions.End : LayoutOptions.Start;
+                }
             };
             stack_SendEmailNotification.GestureRecognizers.Add(SendEmailNotificationChangeStatusTapGesture);
 
