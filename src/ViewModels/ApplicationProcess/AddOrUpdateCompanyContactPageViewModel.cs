@@ -117,9 +117,8 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 }
 
                 // Only the first message of the first model-state entry is shown; an empty
-                // dictionary makes FirstOrDefault return a default pair whose Value is null, so
-                // this line then throws.
-                if (createApplicantCompanyContactResponseModel.ModelStateErrors != null)
+                // dictionary counts as no model-state errors.
+                if (createApplicantCompanyContactResponseModel.ModelStateErrors != null && createApplicantCompanyContactResponseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(createApplicantCompanyContactResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
@@ -165,7 +164,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     return false;
                 }
 
-                if (getApplicantCompanyContactDetailResponseModel.ModelStateErrors != null)
+                if (getApplicantCompanyContactDetailResponseModel.ModelStateErrors != null && getApplicantCompanyContactDetailResponseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(getApplicantCompanyContactDetailResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
@@ -220,7 +219,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     return false;
                 }
 
-                if (updateApplicantCompanyContactResponseModel.ModelStateErrors != null)
+                if (updateApplicantCompanyContactResponseModel.ModelStateErrors != null && updateApplicantCompanyContactResponseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(updateApplicantCompanyContactResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
@@ -262,7 +261,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     return false;
                 }
 
-                if (deleteApplicantCompanyContactResponseModel.ModelStateErrors != null)
+                if (deleteApplicantCompanyContactResponseModel.ModelStateErrors != null && deleteApplicantCompanyContactResponseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(deleteApplicantCompanyContactResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
