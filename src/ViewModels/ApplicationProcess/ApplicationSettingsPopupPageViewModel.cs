@@ -38,7 +38,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     return false;
                 }
 
-                if (withdrawApplicationResponseModel.ModelStateErrors != null)
+                if (withdrawApplicationResponseModel.ModelStateErrors != null && withdrawApplicationResponseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(withdrawApplicationResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
