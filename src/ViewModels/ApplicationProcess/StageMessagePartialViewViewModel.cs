@@ -297,7 +297,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     ShowErrorMessage(model.BaseErrorMessage);
                     return false;
                 }
-                else if (model.ModelStateErrors != null)
+                else if (model.ModelStateErrors != null && model.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(model.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
