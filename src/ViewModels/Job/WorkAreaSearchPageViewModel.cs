@@ -203,15 +203,24 @@ namespace ApplicantApp.ViewModels.Job
                     WorkAreas = new ObservableCollection<JobWorkAreaItemModel>();
                     foreach (WorkAreaItemModel item in jobWorkAreasResponseModel.JobWorkAreas)
                     {
-                        // Rows loaded from the API are never filtered by keyword and never marked
-                        // as chosen. Only the cached path applies both.
+                        // Rows loaded from the API are filtered by keyword on sub-area names and
+                        // marked as chosen from AvailableelectedWorkAreas.
+                        IEnumerable<LookupItemModel> subItems = string.IsNullOrEmpty(keyword)
+                            ? item.SubWorkAreas
+                            : item.SubWorkAreas.Where(z => z.Value.ToLower().Contains(keyword.ToLower())).ToList();
+                        if (!string.IsNullOrEmpty(keyword) && !subItems.Any())
+                        {
+                            continue;
+                        }
                         WorkAreas.Add(new JobWorkAreaItemModel
                         {
                             Id = item.Id,
                             Name = item.Name,
-                            IsParent = true
+                            IsParent = true,
+                            IsSelected = AvailableelectedWorkAreas != null &&
+                                AvailableelectedWorkAreas.Any(z => z.Value.Equals(item.Id))
                         });
-                        foreach (LookupItemModel subItem in item.SubWorkAreas)
+                        foreach (LookupItemModel subItem in subItems)
                         {
                             WorkAreas.Add(new JobWorkAreaItemModel
                             {
@@ -219,6 +228,8 @@ namespace ApplicantApp.ViewModels.Job
                                 Name = subItem.Value,
                                 Parent = item.Id,
                                 IsParent = false,
+                                IsSelected = AvailableelectedWorkAreas != null &&
+                                    AvailableelectedWorkAreas.Any(z => z.Value.Equals(subItem.Id))
                             });
                         }
                     }
