@@ -44,6 +44,18 @@ namespace ApplicantApp.Tests
         }
 
         [Fact]
+        public void WithTheServerDownSignInWarnsAndThePageStays()
+        {
+            Phone.Start();
+            Phone.Run("tap lbl_Login");
+            Server.StopAsync().Wait();
+            string screen = SignIn("aday@example.com", "Aday.1234");
+
+            Assert.StartsWith("LoginPage", screen);
+            Assert.DoesNotContain(Printed(), line => line.StartsWith("[error]"));
+        }
+
+        [Fact]
         public void ExpiredPasswordIsResetWithTheCodeAndOnlyTheNewOneSignsIn()
         {
             Phone.Start();

@@ -189,9 +189,23 @@ namespace ApplicantApp.ViewModels.LoginRegister
 
             string errorResponse = await response.Content.ReadAsStringAsync();
             // Error bodies are read with the same model as success, since the error and
-            // error_description fields are on it. A non-JSON body makes x null, and the next
-            // access throws.
-            var x = await Task.Run(() => JsonConvert.DeserializeObject<GetTokenResponseModel>(errorResponse));
+            // error_description fields are on it. A non-JSON or empty body leaves x null, and
+            // is reported with the status reason instead.
+            GetTokenResponseModel x;
+            try
+            {
+                x = await Task.Run(() => JsonConvert.DeserializeObject<GetTokenResponseModel>(errorResponse));
+            }
+            catch (JsonException)
+            {
+                x = null;
+            }
+
+            if (x == null)
+            {
+                ShowErrorMessage(response.ReasonPhrase, AppResources.Warning);
+                return (false, "");
+            }
 
             // These two error codes are expected outcomes that the caller handles, so no dialog is
             // shown for them.
