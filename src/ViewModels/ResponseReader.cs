@@ -21,7 +21,7 @@ namespace ApplicantApp.ViewModels
                 var result = await Task.Run(() => JsonConvert.DeserializeObject<T>(json));
                 if (result.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(result.BaseErrorMessage))
                     viewModel.ShowErrorMessage(result.BaseErrorMessage);
-                else if (result.ModelStateErrors != null)
+                else if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                     viewModel.ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 else if (result.BaseResponseModelStatus == BaseResponseModelStatus.Success)
                     return result;

@@ -169,7 +169,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     return;
                 }
 
-                if (getCountriesResponseModel.ModelStateErrors != null)
+                if (getCountriesResponseModel.ModelStateErrors != null && getCountriesResponseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(getCountriesResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return;
@@ -302,7 +302,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 return false;
             }
 
-            if (responseModel.ModelStateErrors != null)
+            if (responseModel.ModelStateErrors != null && responseModel.ModelStateErrors.Any())
             {
                 ShowErrorMessage(responseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 return false;

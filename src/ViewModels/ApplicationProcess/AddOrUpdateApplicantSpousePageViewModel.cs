@@ -90,7 +90,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     return;
                 }
 
-                if (getApplicantSpouseResponseModel.ModelStateErrors != null)
+                if (getApplicantSpouseResponseModel.ModelStateErrors != null && getApplicantSpouseResponseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(getApplicantSpouseResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return;
@@ -138,7 +138,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     return false;
                 }
 
-                if (updateApplicantSpouseResponseModel.ModelStateErrors != null)
+                if (updateApplicantSpouseResponseModel.ModelStateErrors != null && updateApplicantSpouseResponseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(updateApplicantSpouseResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;

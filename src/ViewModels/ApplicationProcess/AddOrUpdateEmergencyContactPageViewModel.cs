@@ -185,7 +185,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                         return;
                     }
 
-                    if (getCountriesResponseModel.ModelStateErrors != null)
+                    if (getCountriesResponseModel.ModelStateErrors != null && getCountriesResponseModel.ModelStateErrors.Any())
                     {
                         ShowErrorMessage(getCountriesResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                         return;
@@ -239,7 +239,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     return false;
                 }
 
-                if (getApplicantEmergencyContactResponseModel.ModelStateErrors != null)
+                if (getApplicantEmergencyContactResponseModel.ModelStateErrors != null && getApplicantEmergencyContactResponseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(getApplicantEmergencyContactResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
@@ -292,7 +292,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     return false;
                 }
 
-                if (updateApplicantEmergencyContactResponseModel.ModelStateErrors != null)
+                if (updateApplicantEmergencyContactResponseModel.ModelStateErrors != null && updateApplicantEmergencyContactResponseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(updateApplicantEmergencyContactResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;

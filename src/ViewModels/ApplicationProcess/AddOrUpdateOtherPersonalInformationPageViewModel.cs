@@ -177,7 +177,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                         return;
                     }
 
-                    if (getBloodGroupTypesResponseModel.ModelStateErrors != null)
+                    if (getBloodGroupTypesResponseModel.ModelStateErrors != null && getBloodGroupTypesResponseModel.ModelStateErrors.Any())
                     {
                         ShowErrorMessage(getBloodGroupTypesResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                         return;
@@ -226,7 +226,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     return false;
                 }
 
-                if (getApplicantOtherPersonalInformationResponseModel.ModelStateErrors != null)
+                if (getApplicantOtherPersonalInformationResponseModel.ModelStateErrors != null && getApplicantOtherPersonalInformationResponseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(getApplicantOtherPersonalInformationResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
@@ -278,7 +278,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     return false;
                 }
 
-                if (updateApplicantOtherPersonalInformationResponseModel.ModelStateErrors != null)
+                if (updateApplicantOtherPersonalInformationResponseModel.ModelStateErrors != null && updateApplicantOtherPersonalInformationResponseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(updateApplicantOtherPersonalInformationResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;

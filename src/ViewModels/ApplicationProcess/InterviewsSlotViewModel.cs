@@ -83,7 +83,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 {
                     ShowErrorMessage(model.BaseErrorMessage);
                 }
-                else if (model.ModelStateErrors != null)
+                else if (model.ModelStateErrors != null && model.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(model.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 } 

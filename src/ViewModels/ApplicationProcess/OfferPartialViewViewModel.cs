@@ -112,7 +112,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 {
                     ShowErrorMessage(model.BaseErrorMessage);
                 }
-                else if (model.ModelStateErrors != null)
+                else if (model.ModelStateErrors != null && model.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(model.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }
@@ -154,7 +154,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 {
                     ShowErrorMessage(model.BaseErrorMessage);
                 }
-                else if (model.ModelStateErrors != null)
+                else if (model.ModelStateErrors != null && model.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(model.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }
@@ -188,7 +188,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 {
                     ShowErrorMessage(model.BaseErrorMessage);
                 }
-                else if (model.ModelStateErrors != null)
+                else if (model.ModelStateErrors != null && model.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(model.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }

@@ -123,11 +123,9 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 {
                     ShowErrorMessage(model.BaseErrorMessage);
                 }
-                else if (model.ModelStateErrors != null)
+                else if (model.ModelStateErrors != null && model.ModelStateErrors.Any())
                 {
-                    // Only the first message of the first model-state entry is shown. An empty
-                    // dictionary makes FirstOrDefault return a default pair whose Value is null,
-                    // so that case throws here rather than showing a message.
+                    // Only the first message of the first model-state entry is shown.
                     ShowErrorMessage(model.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }
                 else if (model.BaseResponseModelStatus == BaseResponseModelStatus.Success)
@@ -159,7 +157,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 {
                     ShowErrorMessage(model.BaseErrorMessage);
                 }
-                else if (model.ModelStateErrors != null)
+                else if (model.ModelStateErrors != null && model.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(model.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }
@@ -193,7 +191,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 {
                     ShowErrorMessage(model.BaseErrorMessage);
                 }
-                else if (model.ModelStateErrors != null)
+                else if (model.ModelStateErrors != null && model.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(model.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }
@@ -227,7 +225,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 {
                     ShowErrorMessage(model.BaseErrorMessage);
                 }
-                else if (model.ModelStateErrors != null)
+                else if (model.ModelStateErrors != null && model.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(model.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }
@@ -259,7 +257,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 {
                     ShowErrorMessage(model.BaseErrorMessage);
                 }
-                else if (model.ModelStateErrors != null)
+                else if (model.ModelStateErrors != null && model.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(model.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }
@@ -297,7 +295,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 {
                     ShowErrorMessage(responseModel.BaseErrorMessage);
                 }
-                else if (responseModel.ModelStateErrors != null)
+                else if (responseModel.ModelStateErrors != null && responseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(responseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }
@@ -330,7 +328,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 {
                     ShowErrorMessage(responseModel.BaseErrorMessage);
                 }
-                else if (responseModel.ModelStateErrors != null)
+                else if (responseModel.ModelStateErrors != null && responseModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(responseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }

@@ -184,7 +184,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                 // status says Success.
                 if (responseModel.BaseResponseModelStatus == Services.ApiModels.BaseResponseModelStatus.Error || !string.IsNullOrEmpty(responseModel.BaseErrorMessage))
                     ShowErrorMessage(responseModel.BaseErrorMessage);
-                else if (responseModel.ModelStateErrors != null)
+                else if (responseModel.ModelStateErrors != null && responseModel.ModelStateErrors.Any())
                     ShowErrorMessage(responseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 else if (responseModel.BaseResponseModelStatus == Services.ApiModels.BaseResponseModelStatus.Success && responseModel.Countries.Any())
                 {
@@ -238,7 +238,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
                     ShowErrorMessage(responseModel.BaseErrorMessage);
                     return false;
                 }
-                else if (responseModel.ModelStateErrors != null)
+                else if (responseModel.ModelStateErrors != null && responseModel.ModelStateErrors.Any())
                 {
                     // Only the first message of the first model-state entry is shown.
                     ShowErrorMessage(responseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
@@ -269,7 +269,7 @@ namespace ApplicantApp.ViewModels.ApplicationProcess
 
                 if (responseModel.BaseResponseModelStatus == Services.ApiModels.BaseResponseModelStatus.Error || !string.IsNullOrEmpty(responseModel.BaseErrorMessage))
                     ShowErrorMessage(responseModel.BaseErrorMessage);
-                else if (responseModel.ModelStateErrors != null)
+                else if (responseModel.ModelStateErrors != null && responseModel.ModelStateErrors.Any())
                     ShowErrorMessage(responseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 else if (responseModel.BaseResponseModelStatus == Services.ApiModels.BaseResponseModelStatus.Success)
                 {

@@ -32,7 +32,7 @@ namespace ApplicantApp.ViewModels.Blog
                 {
                     ShowErrorMessage(blogPictureResponseModel.BaseErrorMessage);
                 }
-                else if (blogPictureResponseModel.ModelStateErrors != null)
+                else if (blogPictureResponseModel.ModelStateErrors != null && blogPictureResponseModel.ModelStateErrors.Any())
                 {
                     // Only the first model-state message is shown.
                     ShowErrorMessage(blogPictureResponseModel.ModelStateErrors.FirstOrDefault().Value

@@ -113,7 +113,7 @@ namespace ApplicantApp.ViewModels.Job
                 {
                     ShowErrorMessage(outModel.BaseErrorMessage, null);
                 }
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                 {
                     // Shows only the first model-state message, which is typically the first
                     // invalid field.

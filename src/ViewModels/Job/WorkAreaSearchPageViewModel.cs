@@ -187,11 +187,9 @@ namespace ApplicantApp.ViewModels.Job
                     return false;
                 }
 
-                if (jobWorkAreasResponseModel.ModelStateErrors != null)
+                if (jobWorkAreasResponseModel.ModelStateErrors != null && jobWorkAreasResponseModel.ModelStateErrors.Any())
                 {
-                    // Only the first message of the first model-state entry is shown. An empty
-                    // dictionary would make FirstOrDefault return a default pair whose Value is
-                    // null.
+                    // Only the first message of the first model-state entry is shown.
                     ShowErrorMessage(jobWorkAreasResponseModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
                 }

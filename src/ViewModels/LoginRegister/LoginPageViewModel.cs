@@ -352,11 +352,9 @@ namespace ApplicantApp.ViewModels.LoginRegister
                 {
                     ShowErrorMessage(outModel.BaseErrorMessage, null);
                 }
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                 {
-                    // Only the first message of the first model-state entry is shown. An empty
-                    // dictionary makes FirstOrDefault return a default pair whose null Value
-                    // throws.
+                    // Only the first message of the first model-state entry is shown.
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault(), null);
                 }
                 else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
@@ -414,7 +412,7 @@ namespace ApplicantApp.ViewModels.LoginRegister
                 {
                     ShowErrorMessage(outModel.BaseErrorMessage, null);
                 }
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault(), null);
                 }

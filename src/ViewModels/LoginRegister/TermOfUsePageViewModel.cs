@@ -37,7 +37,7 @@ namespace ApplicantApp.ViewModels.LoginRegister
                 {
                     ShowErrorMessage(outModel.BaseErrorMessage, null);
                 }
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault(), null);
                 }
@@ -70,7 +70,7 @@ namespace ApplicantApp.ViewModels.LoginRegister
                 {
                     ShowErrorMessage(outModel.BaseErrorMessage, null);
                 }
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault(), null);
                 }

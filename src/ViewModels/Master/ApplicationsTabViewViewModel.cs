@@ -58,7 +58,7 @@ namespace ApplicantApp.ViewModels.Master
                 {
                     ShowErrorMessage(jsonResponse.BaseErrorMessage);
                 }
-                else if (jsonResponse.ModelStateErrors != null)
+                else if (jsonResponse.ModelStateErrors != null && jsonResponse.ModelStateErrors.Any())
                 {
                     // Only the first message of the first model state entry is shown.
                     ShowErrorMessage(jsonResponse.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
@@ -90,7 +90,7 @@ namespace ApplicantApp.ViewModels.Master
                 {
                     ShowErrorMessage(jsonResponse.BaseErrorMessage);
                 }
-                else if (jsonResponse.ModelStateErrors != null)
+                else if (jsonResponse.ModelStateErrors != null && jsonResponse.ModelStateErrors.Any())
                 {
                     // Only the first message of the first model state entry is shown.
                     ShowErrorMessage(jsonResponse.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());

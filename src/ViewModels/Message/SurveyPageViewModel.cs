@@ -91,7 +91,7 @@ namespace ApplicantApp.ViewModels.Message
                 {
                     ShowErrorMessage(jsonResponse.BaseErrorMessage);
                 }
-                else if (jsonResponse.ModelStateErrors != null)
+                else if (jsonResponse.ModelStateErrors != null && jsonResponse.ModelStateErrors.Any())
                 {
                     // Shows only the first message of the first model state entry.
                     ShowErrorMessage(jsonResponse.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
@@ -166,7 +166,7 @@ namespace ApplicantApp.ViewModels.Message
                 {
                     ShowErrorMessage(jsonResponse.BaseErrorMessage);
                 }
-                else if (jsonResponse.ModelStateErrors != null)
+                else if (jsonResponse.ModelStateErrors != null && jsonResponse.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(jsonResponse.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }

@@ -66,7 +66,7 @@ namespace ApplicantApp.ViewModels.Profile
 
                 if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(outModel.BaseErrorMessage))
                     return (false, outModel.BaseErrorMessage);
-                if (outModel.ModelStateErrors != null)
+                if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                     return (false, outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
                 {

@@ -114,7 +114,7 @@ namespace ApplicantApp.ViewModels.Profile
                     if (militaryStatus.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(militaryStatus.BaseErrorMessage))
                         ShowErrorMessage(militaryStatus.BaseErrorMessage);
 
-                    else if (militaryStatus.ModelStateErrors != null)
+                    else if (militaryStatus.ModelStateErrors != null && militaryStatus.ModelStateErrors.Any())
                         ShowErrorMessage(militaryStatus.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
 
                     else if (militaryStatus.BaseResponseModelStatus == BaseResponseModelStatus.Success)
@@ -263,7 +263,7 @@ namespace ApplicantApp.ViewModels.Profile
                         ShowErrorMessage(militaryStatus.BaseErrorMessage);
                         return false;
                     }
-                    else if (militaryStatus.ModelStateErrors != null)
+                    else if (militaryStatus.ModelStateErrors != null && militaryStatus.ModelStateErrors.Any())
                     {
                         ShowErrorMessage(militaryStatus.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                         return false;

@@ -347,9 +347,8 @@ namespace ApplicantApp.ViewModels.Profile
                     return false;
                 }
 
-                // If ModelStateErrors is non-null but empty, FirstOrDefault returns a default pair
-                // whose Value is null, so the next FirstOrDefault throws.
-                if (result.ModelStateErrors != null)
+                // An empty ModelStateErrors counts as no model-state errors.
+                if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
@@ -430,7 +429,7 @@ namespace ApplicantApp.ViewModels.Profile
                     {
                         ShowErrorMessage(result.BaseErrorMessage);
                     }
-                    else if (result.ModelStateErrors != null)
+                    else if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                     {
                         ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     }
@@ -495,7 +494,7 @@ namespace ApplicantApp.ViewModels.Profile
                 {
                     ShowErrorMessage(result.BaseErrorMessage);
                 }
-                else if (result.ModelStateErrors != null)
+                else if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }
@@ -574,7 +573,7 @@ namespace ApplicantApp.ViewModels.Profile
                     {
                         ShowErrorMessage(result.BaseErrorMessage);
                     }
-                    else if (result.ModelStateErrors != null)
+                    else if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                     {
                         ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     }
@@ -633,7 +632,7 @@ namespace ApplicantApp.ViewModels.Profile
                         return false;
                     }
 
-                    if (result.ModelStateErrors != null)
+                    if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                     {
                         ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                         return false;
@@ -661,7 +660,7 @@ namespace ApplicantApp.ViewModels.Profile
                     return false;
                 }
 
-                if (result.ModelStateErrors != null)
+                if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
@@ -707,7 +706,7 @@ namespace ApplicantApp.ViewModels.Profile
                     return false;
                 }
 
-                if (result.ModelStateErrors != null)
+                if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
@@ -747,7 +746,7 @@ namespace ApplicantApp.ViewModels.Profile
                     return false;
                 }
 
-                if (result.ModelStateErrors != null)
+                if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
@@ -774,7 +773,7 @@ namespace ApplicantApp.ViewModels.Profile
                     return false;
                 }
 
-                if (result.ModelStateErrors != null)
+                if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
@@ -802,7 +801,7 @@ namespace ApplicantApp.ViewModels.Profile
                     return false;
                 }
 
-                if (result.ModelStateErrors != null)
+                if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
@@ -839,7 +838,7 @@ namespace ApplicantApp.ViewModels.Profile
                     return false;
                 }
 
-                if (result.ModelStateErrors != null)
+                if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                     return false;
@@ -862,7 +861,7 @@ namespace ApplicantApp.ViewModels.Profile
                 {
                     ShowErrorMessage(result.BaseErrorMessage);
                 }
-                else if (result.ModelStateErrors != null)
+                else if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }
@@ -955,7 +954,7 @@ namespace ApplicantApp.ViewModels.Profile
                     // the status is Error but there is no message, an empty string is shown.
                     ShowErrorMessage(!string.IsNullOrEmpty(result.BaseErrorMessage) ? result.BaseErrorMessage.Replace("GNB : ", "").Replace("GNB: ", "") : string.Empty);
                 }
-                else if (result.ModelStateErrors != null)
+                else if (result.ModelStateErrors != null && result.ModelStateErrors.Any())
                 {
                     ShowErrorMessage(result.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 }

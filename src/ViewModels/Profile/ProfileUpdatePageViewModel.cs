@@ -82,7 +82,7 @@ namespace ApplicantApp.ViewModels.Profile
                     // navigate back into signed-in pages.
                     Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Color.FromHex("#ee3124") };
                 }
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
                 {
@@ -121,7 +121,7 @@ namespace ApplicantApp.ViewModels.Profile
 
                 if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(outModel.BaseErrorMessage))
                     ShowErrorMessage(outModel.BaseErrorMessage);
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
                     return true;
@@ -157,7 +157,7 @@ namespace ApplicantApp.ViewModels.Profile
                     ShowErrorMessage(outModel.BaseErrorMessage);
                 }
 
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
                 {
@@ -215,7 +215,7 @@ namespace ApplicantApp.ViewModels.Profile
 
                 if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(outModel.BaseErrorMessage))
                     ShowErrorMessage(outModel.BaseErrorMessage);
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
                     return outModel;
@@ -250,7 +250,7 @@ namespace ApplicantApp.ViewModels.Profile
 
                 if (outModel.BaseOutModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(outModel.BaseErrorMessage))
                     ShowErrorMessage(outModel.BaseErrorMessage);
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 else if (outModel.BaseOutModelStatus == BaseResponseModelStatus.Success)
                     return outModel;
@@ -281,7 +281,7 @@ namespace ApplicantApp.ViewModels.Profile
 
                 if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(outModel.BaseErrorMessage))
                     ShowErrorMessage(outModel.BaseErrorMessage);
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
                     return outModel.SurveySessionID;
@@ -312,7 +312,7 @@ namespace ApplicantApp.ViewModels.Profile
 
                 if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(outModel.BaseErrorMessage))
                     ShowErrorMessage(outModel.BaseErrorMessage);
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
                     return true;

@@ -43,7 +43,7 @@ namespace ApplicantApp.ViewModels.Profile
                 // then success. Any other outcome returns false.
                 if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Error || !string.IsNullOrEmpty(outModel.BaseErrorMessage))
                     ShowErrorMessage(outModel.BaseErrorMessage);
-                else if (outModel.ModelStateErrors != null)
+                else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());
                 else if (outModel.BaseResponseModelStatus == BaseResponseModelStatus.Success)
                     return true;
