@@ -267,7 +267,18 @@ namespace ApplicantApp.ViewModels.LoginRegister
             }
 
             string errorResponse = await response.Content.ReadAsStringAsync();
-            var x = await Task.Run(() => JsonConvert.DeserializeObject<GetTokenResponseModel>(errorResponse));
+            GetTokenResponseModel x;
+            try
+            {
+                x = await Task.Run(() => JsonConvert.DeserializeObject<GetTokenResponseModel>(errorResponse));
+            }
+            catch (JsonException)
+            {
+                x = null;
+            }
+
+            if (x == null)
+                return (false, "", response.ReasonPhrase);
             return (false, x.Error, x.ErrorDescription);
         }
 
