@@ -28,7 +28,7 @@ namespace ApplicantApp.Pages.Profile
         public ApplicationSurveyPage(GetSurveySessionQuestionsListsOutModel checkSurvey)
         {
             InitializeComponent();
-            // One Answer per question, shared by every tap, picker and unfocus handler below and
+            // One Answer per question, shared by every tap, picker and text handler below and
             // sent as the request body on save. Handlers find their entry by QuestionID, so two
             // questions with the same id would share a single Answer.
             List<Answer> Answers = new List<Answer>();
@@ -446,7 +446,7 @@ namespace ApplicantApp.Pages.Profile
                         }
                     };
 
-                    entryEditor.Unfocused += (s, e) =>
+                    entryEditor.TextChanged += (s, e) =>
                     {
                         string value = (s as BorderlessEntry).Text;
 
