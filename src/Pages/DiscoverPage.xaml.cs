@@ -51,9 +51,9 @@ namespace ApplicantApp.Pages
                         {
                             // Double quotes are removed before building the Uri, so a
                             // configuration value that arrives wrapped in quotes still parses. A
-                            // value that is still not an absolute URI makes the Uri constructor
-                            // throw when tapped.
-                            Device.OpenUri(new Uri(url.Replace("\"", "")));
+                            // value that is still not an absolute URI is not opened.
+                            if (Uri.TryCreate(url.Replace("\"", ""), UriKind.Absolute, out Uri webUri))
+                                Device.OpenUri(webUri);
                         };
 
                         // Clearing first keeps one recognizer, because the page rebuilds on every
@@ -92,7 +92,8 @@ namespace ApplicantApp.Pages
                         TapGestureRecognizer gr = new TapGestureRecognizer();
                         gr.Tapped += async (sender, e) =>
                         {
-                            Device.OpenUri(new Uri(primeBlog.Url.Replace("\"", "")));
+                            if (Uri.TryCreate(primeBlog.Url.Replace("\"", ""), UriKind.Absolute, out Uri blogUri))
+                                Device.OpenUri(blogUri);
                         };
 
                         this.GotoBlog.GestureRecognizers.Clear();

@@ -257,7 +257,10 @@ namespace ApplicantApp.Pages.Job
                                         // modal detail page is pushed with ManifesTitle and
                                         // ManifestoModal.
                                         if (!string.IsNullOrEmpty(jobDetail.ManifestoUrl))
-                                            Device.OpenUri(new Uri(jobDetail.ManifestoUrl));
+                                        {
+                                            if (Uri.TryCreate(jobDetail.ManifestoUrl, UriKind.Absolute, out Uri manifestoUri))
+                                                Device.OpenUri(manifestoUri);
+                                        }
                                         else
                                             Navigation.PushModalAsync(new PrestigeJobTheme3DetailPage(jobDetail.ManifesTitle, jobDetail.ManifestoModal));
 

@@ -330,7 +330,8 @@ namespace ApplicantApp.Pages.Job
                         {
                             if (!string.IsNullOrEmpty(jobDetail.ManifestoUrl))
                             {
-                                Device.OpenUri(new Uri(jobDetail.ManifestoUrl));
+                                if (Uri.TryCreate(jobDetail.ManifestoUrl, UriKind.Absolute, out Uri manifestoUri))
+                                    Device.OpenUri(manifestoUri);
                             }
                             else
                             {
@@ -435,7 +436,8 @@ namespace ApplicantApp.Pages.Job
 
                     tapGestureRecognizer.Tapped += (sender, e) =>
                     {
-                        Device.OpenUri(new Uri(blog.BlogURL));
+                        if (Uri.TryCreate(blog.BlogURL, UriKind.Absolute, out Uri blogUri))
+                            Device.OpenUri(blogUri);
                     };
 
                     relatedJobJourney.GestureRecognizers.Add(tapGestureRecognizer);

@@ -289,9 +289,9 @@ namespace ApplicantApp.Pages.Profile
                     TapGestureRecognizer tapGestureRecognizerForNavigation = new TapGestureRecognizer();
                     tapGestureRecognizerForNavigation.Tapped += (sender, e) =>
                     {
-                        // document.Url must be an absolute URI, or the Uri constructor throws when
-                        // the label is tapped.
-                        Device.OpenUri(new Uri(document.Url));
+                        // A document.Url that is not an absolute URI is not opened.
+                        if (Uri.TryCreate(document.Url, UriKind.Absolute, out Uri documentUri))
+                            Device.OpenUri(documentUri);
                     };
                     lbl.GestureRecognizers.Add(tapGestureRecognizerForNavigation);
                     stack_Documents.Children.Add(lbl);

@@ -38,7 +38,11 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
                 {
                     lbl_Interviewer.TextColor = Statics.WelvetoRed;
                     var linkTap = new TapGestureRecognizer();
-                    linkTap.Tapped += (sender, e) => Device.OpenUri(new Uri(interviewer.Link));
+                    linkTap.Tapped += (sender, e) =>
+                    {
+                        if (Uri.TryCreate(interviewer.Link, UriKind.Absolute, out Uri linkUri))
+                            Device.OpenUri(linkUri);
+                    };
                     lbl_Interviewer.GestureRecognizers.Add(linkTap);
                 }
                 stack.Children.Add(Row("ic_person_red.svg", lbl_Interviewer));

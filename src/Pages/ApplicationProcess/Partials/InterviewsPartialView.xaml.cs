@@ -230,7 +230,8 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
 						{
 							// Double quotes are stripped from the configured value before it is
 							// parsed as a Uri, so a value stored as a quoted string still opens.
-							Device.OpenUri(new Uri(url.Replace(@"""", "")));
+							if (Uri.TryCreate(url.Replace(@"""", ""), UriKind.Absolute, out Uri blogUri))
+								Device.OpenUri(blogUri);
 						};
 
 						// The marker word is swapped for "|" so the split gives the text before

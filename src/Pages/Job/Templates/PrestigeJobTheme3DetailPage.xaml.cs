@@ -47,7 +47,8 @@ namespace ApplicantApp.Pages.Job.Templates
                 var pan = new TapGestureRecognizer();
                 pan.Tapped += async (sender, e) =>
                 {
-                    Device.OpenUri(new Uri(res.Replace("\"", "")));
+                    if (Uri.TryCreate(res.Replace("\"", ""), UriKind.Absolute, out Uri webUri))
+                        Device.OpenUri(webUri);
                 };
 
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
