@@ -543,11 +543,12 @@ namespace ApplicantApp.Pages.Profile
 
         void FillApplicantCertifications()
         {
-            // With both lists empty the old tags are not cleared, the same as for qualifications.
+            // The container is cleared first, so tags removed earlier disappear even when both
+            // lists are empty, the same as for qualifications.
+            flex_SelectedCertificationItems.Children.Clear();
             if (!_viewModel.ApplicantCertifications.ApplicantCertifications.Any() &&
                 !_viewModel.ApplicantCertifications.ApplicantOtherCertifications.Any())
                 return;
-            flex_SelectedCertificationItems.Children.Clear();
             foreach (var item in _viewModel.ApplicantCertifications.ApplicantCertifications)
                 flex_SelectedCertificationItems.Children.Add(GenerateApplicantCertificationsViewItem(item));
 
