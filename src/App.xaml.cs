@@ -42,21 +42,21 @@ namespace ApplicantApp
                 if (AccessToken.ExpireDate > DateTime.Now.AddHours(6))
                 {
                     //We have a token that is likely still valid because it's not within 6 hours of expiring...
-                    Current.MainPage = new NavigationPage(new MasterTabbedPage()) { Title = "", BarTextColor = Color.White, BarBackgroundColor = Color.FromHex("#ee3124") };
+                    Current.MainPage = new NavigationPage(new MasterTabbedPage()) { Title = "", BarTextColor = Color.White, BarBackgroundColor = Statics.WelvetoRed };
                     // Go straight to the main page
                 }
                 else
                 {
                     //This token has expired or is about to expire
                     // so just like it didn't exist, else if the token doesn't exist, navigate to the login page...
-                    MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Color.FromHex("#ee3124") };
+                    MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Statics.WelvetoRed };
                 }
             }
             else
             {
                 //This token has expired or is about to expire
                 // so just like it didn't exist, else if the token doesn't exist, navigate to the login page...
-                MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Color.FromHex("#ee3124") };
+                MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Statics.WelvetoRed };
             }
         }
 
@@ -242,7 +242,7 @@ namespace ApplicantApp
                         // the whole MainPage, dropping the current navigation stack.
                         if (p.Data != null && p.Data.Any() && p.Data.ContainsKey("openpage"))
                         {
-                            Application.Current.MainPage = new NavigationPage(new MasterTabbedPage() { PushNotificationData = p.Data }) { Title = "", BarTextColor = Color.White, BarBackgroundColor = Color.FromHex("#ee3124") };
+                            Application.Current.MainPage = new NavigationPage(new MasterTabbedPage() { PushNotificationData = p.Data }) { Title = "", BarTextColor = Color.White, BarBackgroundColor = Statics.WelvetoRed };
                         }
                     }
                 }
@@ -279,7 +279,7 @@ namespace ApplicantApp
                             // is set.
                             App.AccessToken = null;
                             await App.Database.ClearCache();
-                            Application.Current.MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Color.FromHex("#ee3124") };
+                            Application.Current.MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Statics.WelvetoRed };
                         }
                     });
                 }
@@ -308,7 +308,7 @@ namespace ApplicantApp
                         {
                             App.AccessToken = null;
                             await App.Database.ClearCache();
-                            Application.Current.MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Color.FromHex("#ee3124") };
+                            Application.Current.MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Statics.WelvetoRed };
                         }
                     });
                 }

@@ -67,7 +67,7 @@ namespace ApplicantApp
                         {
                             Title = "",
                             BarTextColor = Color.White,
-                            BarBackgroundColor = Color.FromHex("#ee3124")
+                            BarBackgroundColor = Statics.WelvetoRed
                         };
                         return;
                     }

@@ -143,7 +143,7 @@ namespace ApplicantApp.Services
                                        Xamarin.Forms.Application.Current.MainPage = new Xamarin.Forms.NavigationPage(new MainPage())
                                        {
                                            BarTextColor = Xamarin.Forms.Color.White,
-                                           BarBackgroundColor = Xamarin.Forms.Color.FromHex("#ee3124"),
+                                           BarBackgroundColor = Constants.Statics.WelvetoRed,
                                        };
                                    }
                             });
@@ -165,7 +165,7 @@ namespace ApplicantApp.Services
                                     Xamarin.Forms.Application.Current.MainPage = new Xamarin.Forms.NavigationPage(new MainPage())
                                     {
                                         BarTextColor = Xamarin.Forms.Color.White,
-                                        BarBackgroundColor = Xamarin.Forms.Color.FromHex("#ee3124"),
+                                        BarBackgroundColor = Constants.Statics.WelvetoRed,
                                     };
                                 }
                             });
@@ -189,7 +189,7 @@ namespace ApplicantApp.Services
                                 Xamarin.Forms.Application.Current.MainPage = new Xamarin.Forms.NavigationPage(new MainPage())
                                 {
                                     BarTextColor = Xamarin.Forms.Color.White,
-                                    BarBackgroundColor = Xamarin.Forms.Color.FromHex("#ee3124"),
+                                    BarBackgroundColor = Constants.Statics.WelvetoRed,
                                 };
                             }
                         });

@@ -34,7 +34,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
                 {
                     // Replacing MainPage discards the whole navigation stack and opens the
                     // applications tab afresh.
-                    Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new MasterTabbedPage(Constants.MasterTabOptions.Applications)) { Title = "", BarTextColor = Color.White, BarBackgroundColor = Color.FromHex("#ee3124") };
+                    Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new MasterTabbedPage(Constants.MasterTabOptions.Applications)) { Title = "", BarTextColor = Color.White, BarBackgroundColor = Statics.WelvetoRed };
                 }
             };
 

@@ -107,7 +107,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
 
             if (stageItem.Status == ProcessStatus.Passed)
             {
-                headerBg = Color.FromHex("#ee3124");
+                headerBg = Statics.WelvetoRed;
                 headerText = Color.White;
             }
             else if (stageItem.Status == ProcessStatus.Current)
@@ -255,7 +255,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
 
             if (stageItem.Status == ProcessStatus.Passed)
             {
-                headerLineColor = Color.FromHex("#ee3124");
+                headerLineColor = Statics.WelvetoRed;
                 height = 20;
             }
             else if (stageItem.Status == ProcessStatus.Current)
@@ -328,7 +328,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
                 {
                     processContainer.Children.Add(new BoxView
                     {
-                        Color = Color.FromHex("#ee3124"),
+                        Color = Statics.WelvetoRed,
                         HeightRequest = 10,
                         WidthRequest = 2,
                         Margin = new Thickness(24, 0, 0, 0),
@@ -342,7 +342,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
             // header.
             gridContainer.Children.Add(new BoxView
             {
-                Color = Color.FromHex("#ee3124"),
+                Color = Statics.WelvetoRed,
                 HeightRequest = 20,
                 WidthRequest = 2,
                 Margin = new Thickness(24, 0, 0, 2),
@@ -662,7 +662,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
 
             var trvr1 = new BoxView
             {
-                Color = Color.FromHex("#ee3124"),
+                Color = Statics.WelvetoRed,
                 Margin = new Thickness(20, 0, 0, 0),
                 HorizontalOptions = LayoutOptions.Center,
                 HeightRequest = 40,
@@ -681,7 +681,7 @@ namespace ApplicantApp.Pages.ApplicationProcess
 
             var trvr3 = new BoxView
             {
-                Color = Color.FromHex("#ee3124"),
+                Color = Statics.WelvetoRed,
                 Margin = new Thickness(20, 0, 0, 0),
                 HorizontalOptions = LayoutOptions.Center,
                 HeightRequest = 40,

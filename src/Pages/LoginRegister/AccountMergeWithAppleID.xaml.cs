@@ -116,7 +116,7 @@ namespace ApplicantApp.Pages.LoginRegister
                 Application.Current.MainPage = new NavigationPage(new MainPage())
                 {
                     BarTextColor = Color.White,
-                    BarBackgroundColor = Color.FromHex("#ee3124")
+                    BarBackgroundColor = Statics.WelvetoRed
                 };
             };
             this.stack_Close.GestureRecognizers.Add(stackClose_Tapped);
@@ -143,7 +143,7 @@ namespace ApplicantApp.Pages.LoginRegister
                         {
                             Title = "",
                             BarTextColor = Color.White,
-                            BarBackgroundColor = Color.FromHex("#ee3124")
+                            BarBackgroundColor = Statics.WelvetoRed
                         };
                     }
                     else

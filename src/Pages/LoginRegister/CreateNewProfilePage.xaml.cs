@@ -95,7 +95,7 @@ namespace ApplicantApp.Pages.LoginRegister
                     // Other pages are told about the navigation before MainPage is replaced, since
                     // this page leaves the visible tree afterwards.
                     MessagingCenter.Send<CreateNewProfilePage>(this, "IsPagePopuped");
-                    Application.Current.MainPage = new NavigationPage(new Master.MasterTabbedPage()) { Title = "", BarTextColor = Color.White, BarBackgroundColor = Color.FromHex("#ee3124") };
+                    Application.Current.MainPage = new NavigationPage(new Master.MasterTabbedPage()) { Title = "", BarTextColor = Color.White, BarBackgroundColor = Statics.WelvetoRed };
                 }
                 else
                 {

@@ -125,7 +125,7 @@ namespace ApplicantApp.Pages.LoginRegister
                             {
                                 Title = "",
                                 BarTextColor = Color.White,
-                                BarBackgroundColor = Color.FromHex("#ee3124")
+                                BarBackgroundColor = Statics.WelvetoRed
                             };
                         }
                         else

@@ -65,7 +65,7 @@ namespace ApplicantApp.Pages.LoginRegister
                                 {
                                     Title = "",
                                     BarTextColor = Color.White,
-                                    BarBackgroundColor = Color.FromHex("#ee3124")
+                                    BarBackgroundColor = Constants.Statics.WelvetoRed
                                 };
                             }
                         }

@@ -48,7 +48,7 @@ namespace ApplicantApp.Pages.LoginRegister
                         Application.Current.MainPage = new NavigationPage(new MainPage())
                         {
                             BarTextColor = Color.White,
-                            BarBackgroundColor = Color.FromHex("#ee3124")
+                            BarBackgroundColor = Constants.Statics.WelvetoRed
                         };
                     }
                     

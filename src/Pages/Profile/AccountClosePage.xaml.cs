@@ -50,7 +50,7 @@ namespace ApplicantApp.Pages.Profile
                             await App.Database.ClearCache();
                             // Replacing MainPage rather than popping drops the whole navigation
                             // stack, so no signed-in page stays reachable.
-                            Application.Current.MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Color.FromHex("#ee3124") };
+                            Application.Current.MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Constants.Statics.WelvetoRed };
                         }
                     }});
                 }

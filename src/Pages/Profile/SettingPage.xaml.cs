@@ -139,7 +139,7 @@ namespace ApplicantApp.Pages.Profile
                 Application.Current.MainPage = new NavigationPage(new MainPage())
                 {
                     BarTextColor = Color.White,
-                    BarBackgroundColor = Color.FromHex("#ee3124")
+                    BarBackgroundColor = Statics.WelvetoRed
                 };
             };
             frame_SignOut.GestureRecognizers.Add(signOutTapGesture);

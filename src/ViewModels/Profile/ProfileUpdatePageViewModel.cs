@@ -80,7 +80,7 @@ namespace ApplicantApp.ViewModels.Profile
                     ShowErrorMessage("Hesabınız kapandığı için yeniden giriş yapmalısınız.");
                     // Replacing MainPage discards the whole navigation stack, so the user cannot
                     // navigate back into signed-in pages.
-                    Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Color.FromHex("#ee3124") };
+                    Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new MainPage()) { BarTextColor = Color.White, BarBackgroundColor = Constants.Statics.WelvetoRed };
                 }
                 else if (outModel.ModelStateErrors != null && outModel.ModelStateErrors.Any())
                     ShowErrorMessage(outModel.ModelStateErrors.FirstOrDefault().Value.FirstOrDefault());

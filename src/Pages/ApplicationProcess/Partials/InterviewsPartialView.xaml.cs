@@ -243,7 +243,7 @@ namespace ApplicantApp.Pages.ApplicationProcess.Partials
 						var span1 = new Span()
 						{
 							Text = "tıkla!",
-							TextColor = Xamarin.Forms.Color.FromHex("#ee3124")
+							TextColor = Statics.WelvetoRed
 						};
 
 						span1.GestureRecognizers.Add(gestureRecognizer);

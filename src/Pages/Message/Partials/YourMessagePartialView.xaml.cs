@@ -28,7 +28,7 @@ namespace ApplicantApp.Pages.Message.Partials
                 {
                     // Always shown capitalised, whatever case the original had.
                     if (i > 0)
-                        formattedMessage.Spans.Add(new Span { Text = "Anket", TextColor = Color.FromHex("#ee3124")});
+                        formattedMessage.Spans.Add(new Span { Text = "Anket", TextColor = Constants.Statics.WelvetoRed});
                     formattedMessage.Spans.Add(new Span { Text = parts[i], TextColor = Color.FromHex("#99000000") });
                 }
 
