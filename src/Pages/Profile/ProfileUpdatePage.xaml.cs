@@ -179,25 +179,25 @@ namespace ApplicantApp.Pages.Profile
                     // first missing field is marked and scrolled to on each tap.
                     if (string.IsNullOrEmpty(generalInfoView._viewModel.MobilePhoneText))
                     {
-                        ((GeneralInfoView)stack_Content.Children[0]).SetMobilePhoneError();
+                        generalInfoView.SetMobilePhoneError();
                         check = false;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             await scroll_Body.ScrollToAsync(generalInfoView, ScrollToPosition.End, true);
                         });
                     }
-                    else if (!((GeneralInfoView)stack_Content.Children[0]).CheckApplicantHasCity())
+                    else if (!generalInfoView.CheckApplicantHasCity())
                     {
-                        ((GeneralInfoView)stack_Content.Children[0]).SetCityError();
+                        generalInfoView.SetCityError();
                         check = false;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             await scroll_Body.ScrollToAsync(generalInfoView, ScrollToPosition.End, true);
                         });
                     }
-                    else if (!((GeneralInfoView)stack_Content.Children[0]).CheckApplicantHasDistrict())
+                    else if (!generalInfoView.CheckApplicantHasDistrict())
                     {
-                        ((GeneralInfoView)stack_Content.Children[0]).SetDistrictError();
+                        generalInfoView.SetDistrictError();
                         check = false;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
@@ -210,9 +210,9 @@ namespace ApplicantApp.Pages.Profile
                     // percent is only checked once the disability answer itself is present.
                     if (IsDisabledJob)
                     {
-                        if (!((GeneralInfoView)stack_Content.Children[0]).CheckApplicantHasHandicapped())
+                        if (!generalInfoView.CheckApplicantHasHandicapped())
                         {
-                            ((GeneralInfoView)stack_Content.Children[0]).SetApplicantHandicappepError();
+                            generalInfoView.SetApplicantHandicappepError();
                             check = false;
                             Device.BeginInvokeOnMainThread(async () =>
                             {
@@ -220,9 +220,9 @@ namespace ApplicantApp.Pages.Profile
                             });
                         }
 
-                        else if (!((GeneralInfoView)stack_Content.Children[0]).CheckApplicantHasHandicappedPercent())
+                        else if (!generalInfoView.CheckApplicantHasHandicappedPercent())
                         {
-                            ((GeneralInfoView)stack_Content.Children[0]).SetHandicappedPercentError();
+                            generalInfoView.SetHandicappedPercentError();
                             check = false;
                             Device.BeginInvokeOnMainThread(async () =>
                             {
@@ -337,22 +337,22 @@ namespace ApplicantApp.Pages.Profile
 
                 GeneralInfoView generalInfoView = (GeneralInfoView)stack_Content.Children[0];
 
-                if (!((GeneralInfoView)stack_Content.Children[0]).CheckApplicantHasCity())
+                if (!generalInfoView.CheckApplicantHasCity())
                 {
-                    ((GeneralInfoView)stack_Content.Children[0]).SetCityError();
+                    generalInfoView.SetCityError();
                     create = false;
                 }
-                if (!((GeneralInfoView)stack_Content.Children[0]).CheckApplicantHasDistrict())
+                if (!generalInfoView.CheckApplicantHasDistrict())
                 {
-                    ((GeneralInfoView)stack_Content.Children[0]).SetDistrictError();
+                    generalInfoView.SetDistrictError();
                     create = false;
                 }
 
                 if (IsDisabledJob)
                 {
-                    if (!((GeneralInfoView)stack_Content.Children[0]).CheckApplicantHasHandicapped())
+                    if (!generalInfoView.CheckApplicantHasHandicapped())
                     {
-                        ((GeneralInfoView)stack_Content.Children[0]).SetApplicantHandicappepError();
+                        generalInfoView.SetApplicantHandicappepError();
                         create = false;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
@@ -360,9 +360,9 @@ namespace ApplicantApp.Pages.Profile
                         });
                     }
 
-                    else if (!((GeneralInfoView)stack_Content.Children[0]).CheckApplicantHasHandicappedPercent())
+                    else if (!generalInfoView.CheckApplicantHasHandicappedPercent())
                     {
-                        ((GeneralInfoView)stack_Content.Children[0]).SetHandicappedPercentError();
+                        generalInfoView.SetHandicappedPercentError();
                         create = false;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
