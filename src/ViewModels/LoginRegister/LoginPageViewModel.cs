@@ -189,19 +189,19 @@ namespace ApplicantApp.ViewModels.LoginRegister
 
             string errorResponse = await response.Content.ReadAsStringAsync();
             // Error bodies are read with the same model as success, since the error and
-            // error_description fields are on it. A non-JSON or empty body leaves x null, and
-            // is reported with the status reason instead.
-            GetTokenResponseModel x;
+            // error_description fields are on it. A non-JSON or empty body leaves tokenError null,
+            // and is reported with the status reason instead.
+            GetTokenResponseModel tokenError;
             try
             {
-                x = await Task.Run(() => JsonConvert.DeserializeObject<GetTokenResponseModel>(errorResponse));
+                tokenError = await Task.Run(() => JsonConvert.DeserializeObject<GetTokenResponseModel>(errorResponse));
             }
             catch (JsonException)
             {
-                x = null;
+                tokenError = null;
             }
 
-            if (x == null)
+            if (tokenError == null)
             {
                 ShowErrorMessage(response.ReasonPhrase, AppResources.Warning);
                 return (false, "");
@@ -215,12 +215,12 @@ namespace ApplicantApp.ViewModels.LoginRegister
                     "password_expired",
                     "identity_empty"
                 };
-            if (!notErrorList.Contains(x.Error))
+            if (!notErrorList.Contains(tokenError.Error))
             {
-                ShowErrorMessage(x.ErrorDescription, AppResources.Warning);
+                ShowErrorMessage(tokenError.ErrorDescription, AppResources.Warning);
             }
 
-            return (false, x.Error);
+            return (false, tokenError.Error);
         }
 
         /// <summary>
@@ -267,19 +267,19 @@ namespace ApplicantApp.ViewModels.LoginRegister
             }
 
             string errorResponse = await response.Content.ReadAsStringAsync();
-            GetTokenResponseModel x;
+            GetTokenResponseModel tokenError;
             try
             {
-                x = await Task.Run(() => JsonConvert.DeserializeObject<GetTokenResponseModel>(errorResponse));
+                tokenError = await Task.Run(() => JsonConvert.DeserializeObject<GetTokenResponseModel>(errorResponse));
             }
             catch (JsonException)
             {
-                x = null;
+                tokenError = null;
             }
 
-            if (x == null)
+            if (tokenError == null)
                 return (false, "", response.ReasonPhrase);
-            return (false, x.Error, x.ErrorDescription);
+            return (false, tokenError.Error, tokenError.ErrorDescription);
         }
 
         /// <summary>
