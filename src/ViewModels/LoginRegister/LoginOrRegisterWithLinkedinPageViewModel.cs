@@ -48,14 +48,7 @@ namespace ApplicantApp.ViewModels.LoginRegister
 
             // ApiManager's own failures (no connection) carry a plain-text body, not {error,
             // error_description}; that text is then the description shown by the page.
-            GetTokenResponseModel error = null;
-            try
-            {
-                error = JsonConvert.DeserializeObject<GetTokenResponseModel>(responseString);
-            }
-            catch (JsonException)
-            {
-            }
+            var error = LoginPageViewModel.ReadTokenError(responseString);
 
             return (false, error?.Error ?? "", error?.ErrorDescription ?? responseString);
         }

@@ -191,15 +191,7 @@ namespace ApplicantApp.ViewModels.LoginRegister
             // Error bodies are read with the same model as success, since the error and
             // error_description fields are on it. A non-JSON or empty body leaves tokenError null,
             // and is reported with the status reason instead.
-            GetTokenResponseModel tokenError;
-            try
-            {
-                tokenError = await Task.Run(() => JsonConvert.DeserializeObject<GetTokenResponseModel>(errorResponse));
-            }
-            catch (JsonException)
-            {
-                tokenError = null;
-            }
+            var tokenError = await Task.Run(() => ReadTokenError(errorResponse));
 
             if (tokenError == null)
             {
@@ -221,6 +213,22 @@ namespace ApplicantApp.ViewModels.LoginRegister
             }
 
             return (false, tokenError.Error);
+        }
+
+        /// <summary>
+        /// Reads a failed token response's {error, error_description} body; a body that is not
+        /// that JSON, such as ApiManager's plain-text failures, gives null.
+        /// </summary>
+        internal static GetTokenResponseModel ReadTokenError(string errorResponse)
+        {
+            try
+            {
+                return JsonConvert.DeserializeObject<GetTokenResponseModel>(errorResponse);
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
         }
 
         /// <summary>
@@ -267,15 +275,7 @@ namespace ApplicantApp.ViewModels.LoginRegister
             }
 
             string errorResponse = await response.Content.ReadAsStringAsync();
-            GetTokenResponseModel tokenError;
-            try
-            {
-                tokenError = await Task.Run(() => JsonConvert.DeserializeObject<GetTokenResponseModel>(errorResponse));
-            }
-            catch (JsonException)
-            {
-                tokenError = null;
-            }
+            var tokenError = await Task.Run(() => ReadTokenError(errorResponse));
 
             if (tokenError == null)
                 return (false, "", response.ReasonPhrase);
