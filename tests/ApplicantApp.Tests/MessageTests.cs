@@ -93,6 +93,21 @@ namespace ApplicantApp.Tests
         }
 
         [Fact]
+        public void AfterASendTheServerRefusesTheNextSendGoesThrough()
+        {
+            OpenMessages();
+            Phone.Run("tap lbl_HRFullName#1");
+            var conversation = Interview;
+            Store.Conversations.Remove(conversation);
+            Assert.Contains("Başvuru bulunamadı.", Run("type editor_Message Yarın görüşürüz.", "tap stack_Send"));
+            Phone.Run("ok");
+            Store.Conversations.Add(conversation);
+
+            Assert.Contains("lbl_Message Label \"Yarın görüşürüz.\"", Phone.Run("tap stack_Send"));
+            Assert.Equal("Yarın görüşürüz.", conversation.Messages.Last().Text);
+        }
+
+        [Fact]
         public void TheSurveyIsCancelledWithoutSendingThenAnswered()
         {
             OpenMessages();

@@ -255,6 +255,7 @@ namespace ApplicantApp.Pages.Message
                             editor_Message.Text = "";
                             editor_Message.Unfocus();
                             MessageSending = false;
+                            cimg_Send.Source = SvgImageSource.FromFile("ic_send_gray.svg");
                             if (Device.RuntimePlatform == Device.Android)
                             {
                                 await scroll_Messages.ScrollToAsync(stack_Messages.Children.Last(), ScrollToPosition.End, true);
@@ -267,8 +268,9 @@ namespace ApplicantApp.Pages.Message
                                 await scroll_Messages.ScrollToAsync(stack_Messages.Children.Last(), ScrollToPosition.End, true);
                             }
                         });
-                        cimg_Send.Source = SvgImageSource.FromFile("ic_send_gray.svg");
                     }
+                    else
+                        Device.BeginInvokeOnMainThread(() => MessageSending = false);
                 });
             }
         }
